@@ -1,0 +1,19 @@
+namespace PosServer.Data.DTO.Dictionaries.Menu.Images;
+
+using System.Text.Json.Serialization;
+
+
+/// <summary>
+/// The JSON key "id" maps to ProductId.
+/// </summary>
+public class ProductImage
+{
+    [JsonPropertyName("id")]
+    public required Guid ProductId { get; set; }
+
+    /// <summary>
+    /// Image content as Base64 text, not a file path.
+    /// </summary>
+    [JsonPropertyName("image_base64")]
+    public required string ImageBase64 { get; set; }
+}

@@ -1,0 +1,26 @@
+using System.Text.Json.Serialization;
+
+namespace PosServer.Data.DTO.Enums.ServerEnums.SignalR
+{
+    /// <summary>
+    /// Важность связанные с системами событиями.
+    /// </summary>
+    [JsonConverter(typeof(JsonStringEnumConverter))]
+    public enum Severity
+    {
+        /// <summary>
+        /// Низкая.
+        /// </summary>
+        Low,
+        
+        /// <summary>
+        /// Высокая.
+        /// </summary>
+        High,
+
+        /// <summary>
+        /// Критическая.
+        /// </summary>
+        Critical
+    }
+}

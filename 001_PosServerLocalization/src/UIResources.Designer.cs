@@ -658,5 +658,20 @@ namespace PosServer.Localization {
                 return ResourceManager.GetString("NotificationAlreadyConfirmedById", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Номенклатура с ID=&apos;{0}&apos; не найдена или равна null..
+        /// </summary>
+        public static string ProductNotFoundOrNullById {
+            get {
+                return ResourceManager.GetString("ProductNotFoundOrNullById", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Catalog names, read with nameof.
+        /// </summary>
+        public const string DocumentTypes = nameof(DocumentTypes), Documents = nameof(Documents), Employees = nameof(Employees),
+            Labels = nameof(Labels), Nomenclature = nameof(Nomenclature), Notifications = nameof(Notifications), Warehouses = nameof(Warehouses);
     }
 }

@@ -49,4 +49,49 @@ public class DocumentType
 
     [JsonPropertyName("revenue_account")]
     public Account? RevenueAccount { get; set; }
+
+    [JsonPropertyName("category_name")]
+    public string CategoryName { get; set; }
+
+    [JsonPropertyName("code")]
+    public string Code { get; set; }
+
+    [JsonPropertyName("document_type_id")]
+    public DocumentTypeId DocumentTypeId { get; set; }
+
+    [JsonPropertyName("category_id")]
+    public int CategoryId { get; set; }
+
+    [JsonPropertyName("view_enabled")]
+    public bool ViewEnabled { get; set; }
+
+    [JsonPropertyName("edit_enabled")]
+    public bool EditEnabled { get; set; }
+
+    [JsonPropertyName("alert_before_deletion")]
+    public bool AlertBeforeDeletion { get; set; }
+
+    [JsonPropertyName("counterparty_difference_is_notified")]
+    public bool CounterpartyDifferenceIsNotified { get; set; }
+
+    [JsonPropertyName("warehouse_direction_is_changed")]
+    public bool WarehouseDirectionIsChanged { get; set; }
+
+    [JsonPropertyName("printing_template_document")]
+    public string PrintingTemplateDocument { get; set; }
+
+    [JsonPropertyName("printing_template_article")]
+    public string PrintingTemplateArticle { get; set; }
+
+    [JsonPropertyName("shortcut")]
+    public int Shortcut { get; set; }
+
+    [JsonPropertyName("signature_required")]
+    public bool SignatureRequired { get; set; }
+
+    [JsonPropertyName("excise_return_code")]
+    public int ExciseReturnCode { get; set; }
+
+    [JsonPropertyName("print_several_copies")]
+    public bool PrintSeveralCopies { get; set; }
 }

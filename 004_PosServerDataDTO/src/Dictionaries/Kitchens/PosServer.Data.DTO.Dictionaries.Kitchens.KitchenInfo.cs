@@ -19,4 +19,7 @@ public class KitchenInfo : Kitchen
 
     [JsonPropertyName("hoster_sap_id")]
     public string? HosterSapId { get; set; }
+
+    [JsonPropertyName("is_remote_commands_enabled")]
+    public bool IsRemoteCommandsEnabled { get; set; }
 }

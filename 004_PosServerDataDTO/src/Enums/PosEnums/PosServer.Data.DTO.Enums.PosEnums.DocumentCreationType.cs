@@ -6,9 +6,9 @@ namespace PosServer.Data.DTO.Enums.PosEnums;
 /// </summary>
 public enum DocumentCreationType
 {
-    BeforeSessionCloses = 0,
-    Manually = 1,
-    Quest = 2,
+    ControlInventory = 0,
+    FromUI = 1,
+    ActOfCooking = 2,
     DailyQuest = 3,
-    MonthlyQuest = 4,
+    WeeklyQuest = 4,
 }

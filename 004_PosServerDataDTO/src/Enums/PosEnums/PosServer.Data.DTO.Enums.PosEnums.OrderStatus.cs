@@ -9,9 +9,9 @@ using System.Text.Json.Serialization;
 [JsonConverter(typeof(JsonStringEnumConverter))]
 public enum OrderStatus
 {
-    New = 0,
-    Cooking = 1,
-    Printing = 2,
-    Sending = 3,
-    Completed = 4,
+    Available = 0,
+    InProgress = 1,
+    Cooked = 2,
+    Error = 3,
+    Cancelled = 4,
 }

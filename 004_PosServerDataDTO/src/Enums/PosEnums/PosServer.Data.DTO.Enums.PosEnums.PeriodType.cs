@@ -5,10 +5,10 @@ namespace PosServer.Data.DTO.Enums.PosEnums;
 public enum PeriodType
 {
     /// <summary>
-    /// Names encode hour ranges; order follows time of day.
+    /// Order follows time of day, one member per hour range above.
     /// </summary>
-    TP0912 = 0,
-    TP1215 = 1,
-    TP1518 = 2,
-    TP1821 = 3
+    Morning = 0,
+    Noon = 1,
+    Evening = 2,
+    LateEvening = 3
 }

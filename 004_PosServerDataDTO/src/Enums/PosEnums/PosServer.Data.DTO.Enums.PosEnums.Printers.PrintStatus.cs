@@ -10,7 +10,7 @@ using System.Text.Json.Serialization;
 public enum PrintStatus
 {
     None = 0,
-    NotRequired = 1,
-    NotPrinted = 2,
+    NotNeeded = 1,
+    IsNeeded = 2,
     Printed = 3,
 }

@@ -4,14 +4,14 @@ using System.Text.Json.Serialization;
 
 
 /// <summary>
-/// Shared by notifications, shifts and documents; New is the zero default.
+/// Shared by notifications, shifts and documents; NotSend is the zero default.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter))]
 public enum SendingStatus
 {
-    New = 0,
-    Success = 1,
+    NotSend = 0,
+    Send = 1,
     Waiting = 2,
-    NotRequired = 3,
+    SendWithoutProducts = 3,
     Error = 4,
 }

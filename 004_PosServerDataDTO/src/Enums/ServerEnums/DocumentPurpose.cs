@@ -11,7 +11,7 @@ namespace PosServer.Data.DTO.Enums.ServerEnums
         /// <summary>
         /// Недостача и списание.
         /// </summary>
-        Unknow,
+        Unknown,
 
         /// <summary>
         /// Списание.
@@ -21,16 +21,21 @@ namespace PosServer.Data.DTO.Enums.ServerEnums
         /// <summary>
         /// Акт готовки.
         /// </summary>
-        ActOfCooking,
+        Selling,
 
         /// <summary>
         /// Инвентаризация.
         /// </summary>
-        Inventory,
+        ShipmentFromStorage,
 
         /// <summary>
         /// Перемещения.
         /// </summary>
-        Movement
+        ShipmentToProduction,
+
+        /// <summary>
+        /// Не задано (значение по умолчанию параметров терминала).
+        /// </summary>
+        None = -1
     }
 }

@@ -44,7 +44,7 @@ public class PosDocument
     public required DateTime? CompletedDate { get; set; }
 
     [JsonPropertyName("posDocumentType")]
-    public required PosDocumentType PosDocumentType { get; set; }
+    public required PosDocumentPurpose PosDocumentPurpose { get; set; }
 
     [JsonPropertyName("printStatus")]
     public required PrintStatus PrintStatus { get; set; }

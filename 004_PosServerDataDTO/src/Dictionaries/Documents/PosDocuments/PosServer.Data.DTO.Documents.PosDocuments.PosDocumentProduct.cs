@@ -1,5 +1,7 @@
 namespace PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
 
+using Enums.PosEnums;
+using Enums.ServerEnums;
 using System.Text.Json.Serialization;
 
 
@@ -19,4 +21,16 @@ public class PosDocumentProduct : DocumentProduct
 
     [JsonPropertyName("isNeedPrint")]
     public required bool IsNeedPrint { get; set; }
+
+    [JsonPropertyName("type")]
+    public ProductType Type { get; set; }
+
+    [JsonPropertyName("cookingStatus")]
+    public CookingStatus CookingStatus { get; set; }
+
+    /// <summary>
+    /// The product's group in the menu; null for a top-level product.
+    /// </summary>
+    [JsonPropertyName("parentId")]
+    public Guid? ParentId { get; set; }
 }

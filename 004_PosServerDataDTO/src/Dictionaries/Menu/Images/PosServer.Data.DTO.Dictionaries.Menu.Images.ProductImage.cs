@@ -16,4 +16,13 @@ public class ProductImage
     /// </summary>
     [JsonPropertyName("image_base64")]
     public required string ImageBase64 { get; set; }
+
+    [JsonPropertyName("image_id")]
+    public int Id { get; set; }
+
+    [JsonPropertyName("ident")]
+    public string Ident { get; set; }
+
+    [JsonPropertyName("name")]
+    public string Name { get; set; }
 }

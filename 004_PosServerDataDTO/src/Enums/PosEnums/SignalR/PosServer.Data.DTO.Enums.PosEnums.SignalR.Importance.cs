@@ -4,16 +4,16 @@ using System.Text.Json.Serialization;
 
 
 /// <summary>
-/// Mixes severity levels with categories such as News and Quest.
+/// Mixes severity levels with categories such as WarningEnded and Quest.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter))]
 public enum Importance
 {
-    None = 0,
-    Low = 1,
+    Default = 0,
+    Info = 1,
     High = 2,
-    Critical = 3,
-    System = 4,
-    News = 5,
+    Critic = 3,
+    Action = 4,
+    WarningEnded = 5,
     Quest = 6,
 }

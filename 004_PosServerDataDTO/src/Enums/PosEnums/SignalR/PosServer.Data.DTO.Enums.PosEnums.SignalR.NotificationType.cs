@@ -4,17 +4,17 @@ using System.Text.Json.Serialization;
 
 
 /// <summary>
-/// Serialized by name; None is the zero default.
+/// Serialized by name; System is the zero default.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter))]
 public enum NotificationType
 {
-    None = 0,
-    News = 1,
-    Notification = 2,
-    Menu = 3,
-    Order = 4,
+    System = 0,
+    WarningEnded = 1,
+    Info = 2,
+    ProductChanged = 3,
+    OrderChanged = 4,
     ActOfCooking = 5,
-    DailyInventory = 6,
-    MonthlyInventory = 7,
+    Daily = 6,
+    Instant = 7,
 }

@@ -13,6 +13,6 @@ namespace PosServer.Data.DTO.Enums.ServerEnums.SignalR
         /// <summary>
         /// Период.
         /// </summary>
-        Monthly
+        Permanent
     }
 }

@@ -11,16 +11,16 @@ namespace PosServer.Data.DTO.Enums.ServerEnums.SignalR
         /// <summary>
         /// Низкая.
         /// </summary>
-        Low,
+        NonCritical,
         
         /// <summary>
         /// Высокая.
         /// </summary>
-        High,
+        HighImportance,
 
         /// <summary>
         /// Критическая.
         /// </summary>
-        Critical
+        TopLevelCritical
     }
 }

@@ -7,13 +7,13 @@ using System.Text.Json.Serialization;
 /// Members after Unknown take implicit values 1 to 8, so inserting a member shifts those numbers.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter))]
-public enum PosDocumentType
+public enum PosDocumentPurpose
 {
     Unknown = 0,
     ActOfDebiting,
-    ActOfCooking,
+    Selling,
     QuestActOfCooking,
-    Movement,
+    ProductionMovement,
     Inventory,
     ControlInventory,
     DailyInventory,

@@ -1,0 +1,14 @@
+namespace PosServer.Data.DTO.Responses;
+
+using DTOs;
+using System.Text.Json.Serialization;
+
+
+/// <summary>
+/// Server answer to a stop list update.
+/// </summary>
+public class UpdateStopListResponse
+{
+    [JsonPropertyName("data")]
+    public UpdateStopLlistResponseData Data { get; set; }
+}

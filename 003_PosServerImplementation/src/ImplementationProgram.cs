@@ -1,6 +1,5 @@
 using System.Net.WebSockets;
 using Microsoft.AspNetCore.Http;
-using PosServer.Data.Constants;
 using PosServer.Data.General.DTOs;
 using PosServer.Data.General.Interfaces;
 using PosServer.Data.Interfaces.Handlers;

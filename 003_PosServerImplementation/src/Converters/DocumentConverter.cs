@@ -23,21 +23,21 @@ namespace PosServer.Implementation.Converters
         private static PosDocumentPurpose GetPosDocumentType(DocumentPurpose documentPurpose, DocumentCreationType createType) =>
              documentPurpose switch
              {
-                 DocumentPurpose.ProductWriteoff => createType switch
+                 DocumentPurpose.ShipmentFromStorage => createType switch
                  {
-                     DocumentCreationType.PrintReceipt => PosDocumentPurpose.ProductWriteoffByCheque,
-                     DocumentCreationType.Duplicate => PosDocumentPurpose.ProductWriteoffDuplicate,
-                     DocumentCreationType.PrintByOrder => PosDocumentPurpose.ProductWriteoffByOrder,
-                     DocumentCreationType.Manual => PosDocumentPurpose.ProductWriteoffTask,
+                     DocumentCreationType.ControlInventory => PosDocumentPurpose.ControlInventory,
+                     DocumentCreationType.DailyQuest => PosDocumentPurpose.DailyInventory,
+                     DocumentCreationType.WeeklyQuest => PosDocumentPurpose.MonthlyInventory,
+                     DocumentCreationType.FromUI => PosDocumentPurpose.Inventory,
                      _ => PosDocumentPurpose.Unknown,
                  },
-                 DocumentPurpose.Sales => createType switch
+                 DocumentPurpose.Selling => createType switch
                  {
-                     DocumentCreationType.PrintByOrder => PosDocumentPurpose.SalesDocumentByOrder,
-                     _ => PosDocumentPurpose.SalesDocument,
+                     DocumentCreationType.ActOfCooking => PosDocumentPurpose.QuestActOfCooking,
+                     _ => PosDocumentPurpose.Selling,
                  },
-                 DocumentPurpose.DefaultGroupAction => PosDocumentPurpose.DefaultGroupAction,
-                 DocumentPurpose.DefectiveProduct => PosDocumentPurpose.DefectiveProduct,
+                 DocumentPurpose.ActOfDebiting => PosDocumentPurpose.ActOfDebiting,
+                 DocumentPurpose.ShipmentToProduction => PosDocumentPurpose.ProductionMovement,
                  _ => PosDocumentPurpose.Unknown
              };
 
@@ -49,15 +49,10 @@ namespace PosServer.Implementation.Converters
         private static PrintStatus GetPrintStatus(PosDocumentPurpose posDocumentType) =>
             posDocumentType switch
             {
-                PosDocumentPurpose.SalesDocument => PrintStatus.IsPrintedRequest,
-                PosDocumentPurpose.SalesDocumentByOrder => PrintStatus.IsPrintedRequest,
-                PosDocumentPurpose.DefaultGroupAction => PrintStatus.IsPrinted,
-                PosDocumentPurpose.DefectiveProduct => PrintStatus.IsPrinted,
-                PosDocumentPurpose.ProductWriteoffByOrder => PrintStatus.IsPrinted,
-                PosDocumentPurpose.ProductWriteoffTask => PrintStatus.IsPrinted,
-                PosDocumentPurpose.ProductWriteoffByCheque => PrintStatus.IsPrinted,
-                PosDocumentPurpose.ProductWriteoffDuplicate => PrintStatus.IsPrinted,
-                _ => PrintStatus.IsNotPrinted
+                PosDocumentPurpose.Selling => PrintStatus.IsNeeded,
+                PosDocumentPurpose.QuestActOfCooking => PrintStatus.IsNeeded,
+                PosDocumentPurpose.ProductionMovement => PrintStatus.IsNeeded,
+                _ => PrintStatus.NotNeeded
             };
 
         /// <summary>
@@ -66,14 +61,14 @@ namespace PosServer.Implementation.Converters
         private static DocumentPurpose GetDocumentPurpose(PosDocumentPurpose posDocumentType) =>
             posDocumentType switch
             {
-                PosDocumentPurpose.ProductWriteoffByOrder => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffTask => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffByCheque => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffDuplicate => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.SalesDocument => DocumentPurpose.Sales,
-                PosDocumentPurpose.SalesDocumentByOrder => DocumentPurpose.Sales,
-                PosDocumentPurpose.DefaultGroupAction => DocumentPurpose.DefaultGroupAction,
-                PosDocumentPurpose.DefectiveProduct => DocumentPurpose.DefectiveProduct,
+                PosDocumentPurpose.Inventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.ControlInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.DailyInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.MonthlyInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.Selling => DocumentPurpose.Selling,
+                PosDocumentPurpose.QuestActOfCooking => DocumentPurpose.Selling,
+                PosDocumentPurpose.ActOfDebiting => DocumentPurpose.ActOfDebiting,
+                PosDocumentPurpose.ProductionMovement => DocumentPurpose.ShipmentToProduction,
                 _ => throw new ArgumentException("Unknow pos document type.")
             };
 
@@ -142,7 +137,7 @@ namespace PosServer.Implementation.Converters
         }
 
         internal static PosDocument GetPosDocument(DocumentType documentType, List<PosDocumentProduct> products, DocumentCreationType documentCreationType,
-            SendingStatus sendingStatus, int? targetKitchenId, int? warehouseId, Guid? orderId, int? orderNumber, Guid? externalId, string comment)
+            SendingStatus sendingStatus, int? targetKitchenId = null, int? warehouseId = null, Guid? orderId = null, int? orderNumber = null, Guid? externalId = null, string comment = null)
         {
             // The number comes from the clock, not from a sequence, so it does not need to be
             // unique.

@@ -12,14 +12,14 @@ namespace PosServer.Implementation.Converters
         internal static DocumentPurpose GetDocumentPurpose(PosDocumentPurpose posDocumentType) =>
             posDocumentType switch
             {
-                PosDocumentPurpose.ProductWriteoffByOrder => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffTask => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffByCheque => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.ProductWriteoffDuplicate => DocumentPurpose.ProductWriteoff,
-                PosDocumentPurpose.SalesDocument => DocumentPurpose.Sales,
-                PosDocumentPurpose.SalesDocumentByOrder => DocumentPurpose.Sales,
-                PosDocumentPurpose.DefaultGroupAction => DocumentPurpose.DefaultGroupAction,
-                PosDocumentPurpose.DefectiveProduct => DocumentPurpose.DefectiveProduct,
+                PosDocumentPurpose.Inventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.ControlInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.DailyInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.MonthlyInventory => DocumentPurpose.ShipmentFromStorage,
+                PosDocumentPurpose.Selling => DocumentPurpose.Selling,
+                PosDocumentPurpose.QuestActOfCooking => DocumentPurpose.Selling,
+                PosDocumentPurpose.ActOfDebiting => DocumentPurpose.ActOfDebiting,
+                PosDocumentPurpose.ProductionMovement => DocumentPurpose.ShipmentToProduction,
                 _ => DocumentPurpose.Unknown
             };
     }

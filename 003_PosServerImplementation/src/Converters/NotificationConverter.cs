@@ -23,7 +23,7 @@ namespace PosServer.Implementation.Converters
             return severity switch
             {
                 Severity.NonCritical => Importance.Critic,
-                Severity.HighImportance => Importance.Warning,
+                Severity.HighImportance => Importance.High,
                 Severity.TopLevelCritical => Importance.Info,
                 _ => Importance.Default,
             };
@@ -56,7 +56,7 @@ namespace PosServer.Implementation.Converters
             return new NotificationInfo
             {
                 Id = Guid.NewGuid(),
-                SendingStatus = SendingStatus.IsNotSend,
+                SendingStatus = SendingStatus.NotSend,
                 DateTime = DateTime.Now,
                 Importance = importance == Importance.Critic ? Importance.WarningEnded : importance,
                 Type = importance == Importance.Critic ? NotificationType.WarningEnded : NotificationType.Info,
@@ -77,7 +77,7 @@ namespace PosServer.Implementation.Converters
             return new NotificationInfo
             {
                 Id = Guid.NewGuid(),
-                SendingStatus = SendingStatus.IsNotSend,
+                SendingStatus = SendingStatus.NotSend,
                 DateTime = serverSystemEvent.RaisedAt,
                 Importance = Importance.Action,
                 Type = notificationType,
@@ -100,7 +100,7 @@ namespace PosServer.Implementation.Converters
             {
                 Id = Guid.NewGuid(),
                 DateTime = DateTime.Now,
-                SendingStatus = SendingStatus.IsNotSend,
+                SendingStatus = SendingStatus.NotSend,
                 Importance = Importance.Quest,
                 Type = type,
                 Title = null,
@@ -119,7 +119,7 @@ namespace PosServer.Implementation.Converters
             {
                 Id = Guid.NewGuid(),
                 DateTime = DateTime.Now,
-                SendingStatus = SendingStatus.IsNotSend,
+                SendingStatus = SendingStatus.NotSend,
                 Importance = Importance.Quest,
                 Type = NotificationType.ActOfCooking,
                 Title = null,
@@ -140,7 +140,7 @@ namespace PosServer.Implementation.Converters
                 Id = Guid.NewGuid(),
                 Type = NotificationType.Info,
                 Importance = importance,
-                SendingStatus = SendingStatus.IsSend,
+                SendingStatus = SendingStatus.Send,
                 DateTime = DateTime.Now,
                 Title = title,
                 Data = data,

@@ -1,7 +1,7 @@
 using System;
-using PosServer.Data.DTO.Dictionaries.Documents;
+using PosDocuments = PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
-using PosServer.Data.DTO.Dictionaries.Menu;
+using PosMenu = PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
 using PosServer.Data.DTO.Enums;
 using PosServer.Data.DTO.WS;
 

@@ -247,27 +247,27 @@ namespace PosServer.Implementation.Handlers
 
                 // Dictionary-type events only refresh local data and return without creating a
                 // notification.
-                if(serverSystemEvent.SystemEvent == SystemEvents.DocumentClosed || serverSystemEvent.SystemEvent == SystemEvents.DocumentOpened)
+                if(serverSystemEvent.SystemEvent == SystemEvents.DocumentTypeUpdated || serverSystemEvent.SystemEvent == SystemEvents.DocumentTypeCreated)
                 {
                     await _dictionariesUpdateService.UpdateDocumentTypes();
                     return;
                 }
-                else if (serverSystemEvent.SystemEvent == SystemEvents.SessionOpened || serverSystemEvent.SystemEvent == SystemEvents.SessionClosed)
+                else if (serverSystemEvent.SystemEvent == SystemEvents.KitchenCreated || serverSystemEvent.SystemEvent == SystemEvents.KitchenUpdated)
                 {
                     await _dictionariesUpdateService.UpdateKitchens();
                     return;
                 }
-                else if(serverSystemEvent.SystemEvent == SystemEvents.StorageOpened || serverSystemEvent.SystemEvent == SystemEvents.StorageClosed)
+                else if(serverSystemEvent.SystemEvent == SystemEvents.WarehouseCreated || serverSystemEvent.SystemEvent == SystemEvents.WarehouseUpdated)
                 {
                     await _dictionariesUpdateService.UpdateWarehouses();
                     return;
                 }
-                else if(serverSystemEvent.SystemEvent == SystemEvents.ProductCategoryChanged || serverSystemEvent.SystemEvent == SystemEvents.ProductCategoryDeleted)
+                else if(serverSystemEvent.SystemEvent == SystemEvents.PrintableLabelCreated || serverSystemEvent.SystemEvent == SystemEvents.PrintableLabelUpdated)
                 {
                     await _dictionariesUpdateService.UpdateLabels();
                     return;
                 }
-                else if (serverSystemEvent.SystemEvent == SystemEvents.ProductChanged || serverSystemEvent.SystemEvent == SystemEvents.ProductDeleted)
+                else if (serverSystemEvent.SystemEvent == SystemEvents.InternalProductListCreated || serverSystemEvent.SystemEvent == SystemEvents.InternalProductListUpdated)
                 {
                     // A payload that is not a non-empty Guid leaves data null, and the event then
                     // stops at the check below without a notification.
@@ -275,7 +275,7 @@ namespace PosServer.Implementation.Handlers
                     type = NotificationType.ProductChanged;
                 }
                
-                if(serverSystemEvent.SystemEvent == SystemEvents.OrderChanged)
+                if(serverSystemEvent.SystemEvent == SystemEvents.OrderCreated)
                 {
                     var orders = await _dictionariesUpdateService.UpdateOrders();
 
@@ -1006,7 +1006,7 @@ namespace PosServer.Implementation.Handlers
             if (products.Count != order.Items.Count || products.Count == 0)
                 throw new JsonRpcException(7604, string.Format(UIResources.OrderProductsNotFoundInAvailableMenusByOrderId, order.Id));
 
-            var document = DocumentConverter.GetPosDocument(documentType, products, DocumentCreationType.FromUI, SendingStatus.NotSend, orderId: orderGuid, externalOrderId: order.ExternalId);
+            var document = DocumentConverter.GetPosDocument(documentType, products, DocumentCreationType.FromUI, SendingStatus.NotSend, orderId: orderGuid, orderNumber: order.ExternalId);
 
             _repositoryService.AddOrUpdateDocument(terminalEntity.Id, document);
 
@@ -1529,7 +1529,7 @@ namespace PosServer.Implementation.Handlers
 
             // Connections are captured once, before any catalog is refreshed. Each socket's state
             // is checked again before sending.
-            var connections = WebsocketHandler.GetExternalConnections<IConnectionInfo>(ConnectionType.UI)?
+            var connections = WebsocketHandler.GetExternalConnections<IConnectionInfo>(ConnectionType.Terminal)?
                 .Where(c => c.Value.WebSocket.State == System.Net.WebSockets.WebSocketState.Open).ToList() ?? new();
 
             foreach (var catalog in catalogs)

@@ -9,7 +9,7 @@ using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Helpers;
 using PosServer.Data.Interfaces.Services;
 using PosServer.Implementation.Core;
-using static PosServer.Implementation.Core.ApiEndPoints;
+using PosServer.Implementation.Core.ApiEndPoints;
 
 namespace PosServer.Implementation.Handlers;
 

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Get.Component.JsonRpc.Handler;
 using Get.Component.JsonRpc.Messages;
 using Microsoft.AspNetCore.Connections;
-using PosServer.Data.DTO.Enums;
+using PosEnums = PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.DTO.Exceptions;
 using PosServer.Data.DTO.Interfaces;
 using PosServer.Data.DTO.WS;

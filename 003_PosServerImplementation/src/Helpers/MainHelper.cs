@@ -1,15 +1,12 @@
 using Get.Component.JsonRpc.Exceptions;
 using Get.Component.JsonRpc.Handler;
-using PosServer.Data.DTO.Dictionaries.Commands;
 using PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
 using PosServer.Data.DTO.Dictionaries.Notifiations;
-using PosServer.Data.DTO.Dictionaries.Products;
 using PosServer.Data.DTO.Enums;
 using PosServer.Data.DTO.Exceptions;
-using PosServer.Data.DTO.Extensions;
 using PosServer.Data.DTO.Interfaces;
 using PosServer.Data.DTO.Requests;
 using PosServer.Data.DTO.Responses;
@@ -29,6 +26,7 @@ using System.Net.Http;
 using System.Net.WebSockets;
 using System.Threading.Tasks;
 using DocumentProduct = PosServer.Data.DTO.Dictionaries.Documents.DocumentProduct;
+using Document = PosServer.Data.DTO.Dictionaries.Documents.Document;
 using PrintStatus = PosServer.Data.DTO.Enums.PosEnums.PrintStatus;
 using ConnectionType = PosServer.Data.DTO.Enums.PosEnums.ConnectionType;
 
@@ -101,8 +99,8 @@ namespace PosServer.Implementation.Helpers
             }
             // Status is set only after every product has been tried, so one failed label never
             // stops the rest. An empty product list yields Printed, and items already in
-            // NotPrintedProducts keep the status PartiallyPrinted.
-            posDocument.PrintStatus = posDocument.NotPrintedProducts.Count == 0 ? PrintStatus.Printed : PrintStatus.PartiallyPrinted;
+            // NotPrintedProducts keep the status IsNeeded.
+            posDocument.PrintStatus = posDocument.NotPrintedProducts.Count == 0 ? PrintStatus.Printed : PrintStatus.IsNeeded;
             return posDocument;
         }
 
@@ -166,7 +164,7 @@ namespace PosServer.Implementation.Helpers
         {
             // Only client connections whose socket is still open are targeted, so closed sockets
             // are skipped without an exception.
-            var connections = WebsocketHandler.GetExternalConnections<IConnectionInfo>(ConnectionType.Client)
+            var connections = WebsocketHandler.GetExternalConnections<IConnectionInfo>(ConnectionType.Terminal)
                                               .Where(c => c.Value.WebSocket.State == WebSocketState.Open)
                                               .ToDictionary();
             // With no open client there is nobody to notify, so this is reported as failure, not

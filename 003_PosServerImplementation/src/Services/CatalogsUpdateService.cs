@@ -25,7 +25,7 @@ using PosMenu = PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
 using PosStopList = PosServer.Data.DTO.Dictionaries.Menu.PosStopList;
 using Warehouses = PosServer.Data.DTO.Dictionaries.Warehouses;
 using Enums = PosServer.Data.DTO.Enums;
-using static PosServer.Data.DTO.Enums.PosEnums;
+using PosServer.Data.DTO.Enums.PosEnums;
 
 namespace PosServer.Implementation.Services
 {
@@ -119,9 +119,9 @@ namespace PosServer.Implementation.Services
                     return null;
                 }
 
-                // A freshly fetched order is always stored as NotComleted, whatever status it had
+                // A freshly fetched order is always stored as Available, whatever status it had
                 // on the server.
-                var posOrder = OrderConverter.GetPosOrder(ordersResponse.Data, menuEntity.Entities, OrderStatus.NotComleted);
+                var posOrder = OrderConverter.GetPosOrder(ordersResponse.Data, menuEntity.Entities, OrderStatus.Available);
                 if (posOrder == null)
                 {
                     m_log.Error($"Error converting order from server to pos order.");
@@ -185,7 +185,7 @@ namespace PosServer.Implementation.Services
                     // ids not yet in the repository are converted and added.
                     if (existsOrder == null)
                     {
-                        var posOrder = OrderConverter.GetPosOrder(order, menuEntity.Entities, OrderStatus.NotComleted);
+                        var posOrder = OrderConverter.GetPosOrder(order, menuEntity.Entities, OrderStatus.Available);
                         if (posOrder == null)
                         {
                             m_log.Error($"Error converting server order to pos order for order with id \"{order.Id}\".");
@@ -361,7 +361,7 @@ namespace PosServer.Implementation.Services
                 // stopped. This temporary list is not saved here.
                 if (stopListRepository == null)
                 {
-                    stopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Entities = new List<PosStoppedProduct>(), Status = SendingStatus.NotSended};
+                    stopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Entities = new List<PosStoppedProduct>(), Status = SendingStatus.NotSend};
                 }
 
                 // Create products
@@ -542,22 +542,22 @@ namespace PosServer.Implementation.Services
                 StopListEntity? stopListRepository = m_repositoryService.GetStopList(terminalEntity.Id);
                 if (stopListRepository == null)
                 {
-                    // A terminal with no stored stop list starts from an empty one with NotSended
+                    // A terminal with no stored stop list starts from an empty one with NotSend
                     // status, so the server data is applied to it.
-                    stopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSended, Entities = new List<PosStoppedProduct>() };
+                    stopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSend, Entities = new List<PosStoppedProduct>() };
                 }
 
                 // Add stopped products to repository
                 var StopListRepository = stopListRepository;
-                // The server list replaces the local one only while the local status is NotSended.
+                // The server list replaces the local one only while the local status is NotSend.
                 // In any other status the local list is saved back unchanged, and the server data
                 // is ignored.
-                if (StopListRepository.Status == SendingStatus.NotSended)
+                if (StopListRepository.Status == SendingStatus.NotSend)
                 {
                     // If the response carries no Records, the local list is kept as it is even in
-                    // NotSended status.
+                    // NotSend status.
                     if (stopListResponse?.Data?.Records != null)
-                        StopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSended, Entities = stopListResponse
+                        StopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSend, Entities = stopListResponse
                             .Data.Records.Select((StopList.StoppedProduct s) => new PosStoppedProduct() { ProductId = s.ProductId, StoppedAt = s.StoppedAtUtc }).ToList()};
                 }
 

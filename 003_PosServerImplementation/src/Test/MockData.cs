@@ -9,6 +9,7 @@ using PosServer.Data.DTO.Dictionaries.Menu.Prices;
 using PosServer.Data.DTO.Dictionaries.Menu.Products;
 using PosServer.Data.DTO.Dictionaries.Orders;
 using PosServer.Data.DTO.Dictionaries.Warehouses;
+using PosServer.Data.DTO.Enums.ServerEnums;
 using PosServer.Data.DTO.Responses;
 using PosServer.Data.DTO.Responses.DTOs;
 using PosServer.Data.DTO.SignalR;
@@ -30,20 +31,20 @@ namespace PosServer.Implementation.Test
     internal static Dictionary<int, Notification> Notifications = new();
 
     /// <summary>
-    /// KitchenIdent 1 and the name match _kitchen1, so a lookup by id and the full list describe
+    /// Id 1 and the name match _kitchen1, so a lookup by id and the full list describe
     /// kitchen 1 the same way. Change both together.
     /// </summary>
     private static readonly KitchenInfo _kitchenInfo1 = new()
     {
-      KitchenIdent = 1,
+      Id = 1,
       IsRemoteCommandsEnabled = true,
       Name = "Кухняяя",
     };
-    private static readonly Kitchen _kitchen1 = new() { KitchenIdent = 1, Name = "Кухняяя"};
-    private static readonly Kitchen _kitchen2 = new() { KitchenIdent = 2, Name = "Кухня"};
-    private static readonly Kitchen _kitchen3 = new() { KitchenIdent = 3, Name = "Кухня 3"};
-    private static readonly Kitchen _kitchen4 = new() { KitchenIdent = 4, Name = "Кухня 4"};
-    private static readonly Kitchen _kitchen5 = new() { KitchenIdent = 5, Name = "Кухня 5"};
+    private static readonly Kitchen _kitchen1 = new() { Id = 1, Name = "Кухняяя"};
+    private static readonly Kitchen _kitchen2 = new() { Id = 2, Name = "Кухня"};
+    private static readonly Kitchen _kitchen3 = new() { Id = 3, Name = "Кухня 3"};
+    private static readonly Kitchen _kitchen4 = new() { Id = 4, Name = "Кухня 4"};
+    private static readonly Kitchen _kitchen5 = new() { Id = 5, Name = "Кухня 5"};
     
     /// <summary>
     /// An expression-bodied property, so each read builds a new response wrapper. The KitchenInfo
@@ -64,14 +65,14 @@ namespace PosServer.Implementation.Test
       Data = new() { Records = [_kitchen1, _kitchen2, _kitchen3, _kitchen4, _kitchen5] }
     };
 
-    private static readonly Employee _employee1 = new() { Name = "ФИО сотрудника 1", Id = "ad005353-9160-11e4-8284-10bf48cdc0e9"};
-    private static readonly Employee _employee2 = new() { Name = "ФИО сотрудника 2", Id = "ad005354-9160-11e4-8284-10bf48cdc0e9"};
-    private static readonly Employee _employee3 = new() { Name = "ФИО сотрудника 3", Id = "ad005355-9160-11e4-8284-10bf48cdc0e9"};
-    private static readonly Employee _employee4 = new() { Name = "ФИО сотрудника 4", Id = "ad005356-9160-11e4-8284-10bf48cdc0e9"};
+    private static readonly Employee _employee1 = new() { Name = "ФИО сотрудника 1", Id = Guid.Parse("ad005353-9160-11e4-8284-10bf48cdc0e9")};
+    private static readonly Employee _employee2 = new() { Name = "ФИО сотрудника 2", Id = Guid.Parse("ad005354-9160-11e4-8284-10bf48cdc0e9")};
+    private static readonly Employee _employee3 = new() { Name = "ФИО сотрудника 3", Id = Guid.Parse("ad005355-9160-11e4-8284-10bf48cdc0e9")};
+    private static readonly Employee _employee4 = new() { Name = "ФИО сотрудника 4", Id = Guid.Parse("ad005356-9160-11e4-8284-10bf48cdc0e9")};
 
     /// <summary>
-    /// Built fresh on each read around the same four static Employee objects. Ids are kept as
-    /// strings, not Guid, so consumers compare them as text.
+    /// Built fresh on each read around the same four static Employee objects. Ids are parsed from
+    /// strings into Guid, so consumers compare them as Guid.
     /// </summary>
     internal static EmployeesResponse EmployeesResponse => new()
     {
@@ -105,11 +106,11 @@ namespace PosServer.Implementation.Test
     private static readonly Account _revenueAccount1 = new() { Ident = "1.4", Name = "Выручка" };
 
     /// <summary>
-    /// WarehouseDebit is set without a WarehouseCredit, so consumers must handle a document type
+    /// WriteOffWarehouse is set without a ReceiptWarehouse, so consumers must handle a document type
     /// that has only one direction.
     /// </summary>
     private static readonly DocumentType _documentType1 = new() {
-      Id = "88c9994b-b04f-11e4-b763-10bf48cdc0e9",
+      Id = 1,
       Name = "Счет-фактура",
       CategoryName = "Директ",
       Code = "B2B-3588",
@@ -122,14 +123,14 @@ namespace PosServer.Implementation.Test
       WarehouseDirectionIsChanged = true,
       PrintingTemplateDocument = "printingTemplateDocioemnt",
       Shortcut = 110,
-      WarehouseDebit = _warehouse1,
+      WriteOffWarehouse = _warehouse1,
     };
     /// <summary>
     /// This entry has no warehouses and no PrintingTemplateDocument. Inventory-style types carry
     /// surplus and shortage accounts instead.
     /// </summary>
     private static readonly DocumentType _documentType2 = new() {
-      Id = "88c999f3-b04f-11e4-b763-10bf48cdc0e9",
+      Id = 2,
       Name = "Ввод остатков",
       CategoryName = "Внутренние",
       DocumentTypeId = DocumentTypeId.InventoryBeginning,
@@ -140,15 +141,15 @@ namespace PosServer.Implementation.Test
       CounterpartyDifferenceIsNotified = true,
       WarehouseDirectionIsChanged = true,
       Shortcut = 101,
-      AccountSurplus = _surplusAccount1,
-      AccountShortage = _shortageAccount1,
+      SurplusAccount = _surplusAccount1,
+      ShortageAccount = _shortageAccount1,
     };
     /// <summary>
     /// Shares the same surplus and shortage Account instances as the entry above. Changing one
     /// Account object changes it for both document types.
     /// </summary>
     private static readonly DocumentType _documentType3 = new() {
-      Id = "8954159e-b04f-11e4-b763-10bf48cdc0e9",
+      Id = 3,
       Name = "Инвентаризация",
       CategoryName = "Внутренние",
       Code = "INVENTORY",
@@ -159,11 +160,11 @@ namespace PosServer.Implementation.Test
       CounterpartyDifferenceIsNotified = true,
       WarehouseDirectionIsChanged = true,
       Shortcut = 111,
-      AccountSurplus = _surplusAccount1,
-      AccountShortage = _shortageAccount1,
+      SurplusAccount = _surplusAccount1,
+      ShortageAccount = _shortageAccount1,
     };
     private static readonly DocumentType _documentType4 = new() {
-      Id = "-3589-49aa-4cda-11e5-bbe4-10bf48cdc0e9",
+      Id = 4,
       Name = "Заказ поставщикам",
       CategoryName = "Директ",
       Code = "CO_SUPPLIER",
@@ -172,15 +173,15 @@ namespace PosServer.Implementation.Test
       ViewEnabled = true,
       PrintingTemplateDocument = "printingTemplateDocioemnt",
       PrintingTemplateArticle = "printingTemplateArticle",
-      WarehouseDebit = _warehouse2,
-      WarehouseCredit = _warehouse1
+      WriteOffWarehouse = _warehouse2,
+      ReceiptWarehouse = _warehouse1
     };
     /// <summary>
     /// This is the only type here with SignatureRequired and an ExciseReturnCode. It uses only a
     /// credit warehouse, together with revenue and debit accounts.
     /// </summary>
     private static readonly DocumentType _documentType5 = new() {
-      Id = "8c8e12f3-baa1-11e4-b763-10bf48cdc0e9",
+      Id = 5,
       Name = "Возврат от покупателя",
       CategoryName = "Продажи",
       Code = "T1906-1325",
@@ -194,7 +195,7 @@ namespace PosServer.Implementation.Test
       CounterpartyDifferenceIsNotified = true,
       WarehouseDirectionIsChanged = true,
       Shortcut = 104,
-      WarehouseCredit = _warehouse2,
+      ReceiptWarehouse = _warehouse2,
       RevenueAccount = _revenueAccount1,
       DebitAccount = _debitAccount1
     };
@@ -202,7 +203,7 @@ namespace PosServer.Implementation.Test
     /// PrintSeveralCopies is set only on this type. The others leave it at the default.
     /// </summary>
     private static readonly DocumentType _documentType6 = new() {
-      Id = "c2ea5a59-b033-11e3-8e02-10bf48cdc0e9",
+      Id = 6,
       Name = "Накладная",
       CategoryName = "Директ",
       Code = "B2B-0792",
@@ -216,14 +217,14 @@ namespace PosServer.Implementation.Test
       WarehouseDirectionIsChanged = true,
       Shortcut = 109,
       PrintingTemplateDocument = "printingTemplateDocioemnt",
-      WarehouseDebit = _warehouse1
+      WriteOffWarehouse = _warehouse1
     };
     /// <summary>
     /// The debit and credit warehouses are the reverse of _documentType8 and _documentType4.
     /// Swapping them changes the direction of stock movement that the client shows.
     /// </summary>
     private static readonly DocumentType _documentType7 = new() {
-      Id = "d85b30aa-4acf-11e5-b486-10bf48cdc0e9",
+      Id = 7,
       Name = "Заказ клиентов",
       CategoryName = "Продажи",
       Code = "CO_CUSTOMER",
@@ -234,11 +235,11 @@ namespace PosServer.Implementation.Test
       AlertBeforeDeletion = true,
       PrintingTemplateDocument = "printingTemplateDocioemnt",
       PrintingTemplateArticle = "printingTemplateArticle",
-      WarehouseCredit = _warehouse1,
-      WarehouseDebit = _warehouse2,
+      ReceiptWarehouse = _warehouse1,
+      WriteOffWarehouse = _warehouse2,
     };
     private static readonly DocumentType _documentType8 = new() {
-      Id = "88ca1fb6-b04f-11e4-b763-10bf48cdc0e9",
+      Id = 8,
       Name = "Производство",
       CategoryName = "Внутренние",
       DocumentTypeId = DocumentTypeId.Production,
@@ -250,8 +251,8 @@ namespace PosServer.Implementation.Test
       CounterpartyDifferenceIsNotified = true,
       WarehouseDirectionIsChanged = true,
       Shortcut = 103,
-      WarehouseCredit = _warehouse1,
-      WarehouseDebit = _warehouse2
+      ReceiptWarehouse = _warehouse1,
+      WriteOffWarehouse = _warehouse2
     };
     
     /// <summary>
@@ -634,19 +635,19 @@ namespace PosServer.Implementation.Test
     };
 
     /// <summary>
-    /// ImageData is a base64 string. All five images use the same data; they differ only in Id,
+    /// ImageBase64 is a base64 string. All five images use the same data; they differ only in Id,
     /// Ident and Name.
     /// </summary>
-    private static readonly ProductImage _image1 = new() { Id = 1, Ident = "60", Name = "Изображения 1",
-      ImageData = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==", };
-    private static readonly ProductImage _image2 = new() { Id = 2, Ident = "61", Name = "Изображения 2",
-      ImageData = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
-    private static readonly ProductImage _image3 = new() { Id = 3, Ident = "62", Name = "Изображения 3",
-      ImageData = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
-    private static readonly ProductImage _image4 = new() { Id = 4, Ident = "63", Name = "Изображения 4",
-      ImageData = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
-    private static readonly ProductImage _image5 = new() { Id = 5, Ident = "64", Name = "Изображения 5",
-      ImageData = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
+    private static readonly ProductImage _image1 = new() { Id = 1, ProductId = _productItem31_image.Id, Ident = "60", Name = "Изображения 1",
+      ImageBase64 = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==", };
+    private static readonly ProductImage _image2 = new() { Id = 2, ProductId = _productItem32_image.Id, Ident = "61", Name = "Изображения 2",
+      ImageBase64 = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
+    private static readonly ProductImage _image3 = new() { Id = 3, ProductId = _productItem33_image.Id, Ident = "62", Name = "Изображения 3",
+      ImageBase64 = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
+    private static readonly ProductImage _image4 = new() { Id = 4, ProductId = _productItem34_image.Id, Ident = "63", Name = "Изображения 4",
+      ImageBase64 = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
+    private static readonly ProductImage _image5 = new() { Id = 5, ProductId = _productItem35_image.Id, Ident = "64", Name = "Изображения 5",
+      ImageBase64 = @"iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAYAAACNbyblAAAAHElEQVQI12P4//8/w38GIAXDIBKE0DHxgljNBAAO9TXL0Y4OHwAAAABJRU5ErkJggg==" };
 
     /// <summary>
     /// DateTime.Now is read once, during static initialisation, so EndDate is 50 days after the
@@ -807,7 +808,7 @@ namespace PosServer.Implementation.Test
     };
     /// <summary>
     /// ParentId holds the Id of _productListItem_folder4 (9507467A…). Products in this file point
-    /// to folders through their Parent property.
+    /// to folders through their ParentId property.
     /// </summary>
     private static readonly ProductListItem _productListItem_folder13 = new() 
     {
@@ -911,7 +912,7 @@ namespace PosServer.Implementation.Test
     };
 
     /// <summary>
-    /// Parent is the Id of _productListItem_folder13. HasModifiers is true only here, together with
+    /// ParentId is the Id of _productListItem_folder13. HasModifiers is true only here, together with
     /// a GroupModifierSplitModel.
     /// </summary>
     private static readonly ProductListItem _productListItem_product3 = new()
@@ -921,7 +922,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 0,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -958,7 +959,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 1,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.GramsType,
       Measure = 1.000,
@@ -980,7 +981,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 2,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1002,7 +1003,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 3,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1024,7 +1025,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 4,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1046,7 +1047,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 5,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1068,7 +1069,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 6,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1099,7 +1100,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 7,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1121,7 +1122,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 8,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1147,7 +1148,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 9,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1173,7 +1174,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 10,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1195,7 +1196,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 11,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1217,7 +1218,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 12,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1239,7 +1240,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 13,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1261,7 +1262,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 14,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1286,7 +1287,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 16,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1308,7 +1309,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 17,
-      Parent = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
+      ParentId = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1330,7 +1331,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 18,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       Type = ProductListType.Dish,
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
@@ -1346,7 +1347,7 @@ namespace PosServer.Implementation.Test
     };
 
     /// <summary>
-    /// This entry has no Parent and is placed through _productListItem_folder2.Records2 instead.
+    /// This entry has no ParentId and is placed through _productListItem_folder2.Records2 instead.
     /// </summary>
     private static readonly ProductListItem _productListItem_product21 = new()
     {
@@ -1397,7 +1398,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 23,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem23_Prepared.MeasureName,
@@ -1417,7 +1418,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 24,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem24_Prepared.MeasureName,
@@ -1437,7 +1438,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 25,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem25_Prepared.MeasureName,
@@ -1457,7 +1458,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 26,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem26_Prepared.MeasureName,
@@ -1478,7 +1479,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 27,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem27_Goods.MeasureName,
@@ -1498,7 +1499,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 28,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem28_Goods.MeasureName,
@@ -1518,7 +1519,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 29,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem29_Goods.MeasureName,
@@ -1538,7 +1539,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 30,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem30_Goods.MeasureName,
@@ -1559,7 +1560,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 31,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem31_image.MeasureName,
@@ -1579,7 +1580,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 32,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem32_image.MeasureName,
@@ -1599,7 +1600,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 33,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem33_image.MeasureName,
@@ -1619,7 +1620,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 34,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem34_image.MeasureName,
@@ -1639,7 +1640,7 @@ namespace PosServer.Implementation.Test
       ProductGroup = ProductGroup.Use,
       Include = true,
       Sort = 35,
-      Parent = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
+      ParentId = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC0E9"),
       MeasureType = MeasureType.PcsType,
       Measure = 1.000,
       MeasureName = _productItem35_image.MeasureName,
@@ -1658,12 +1659,12 @@ namespace PosServer.Implementation.Test
     /// </summary>
     private static readonly ProductsList _productsList1 = new()
     {
-      Id = "7EC5D018-389B-E96E-BE49-11C3241CCA10",
+      Id = 1,
       Ident = "Основной",
       Name = "Основной",
       Description = "",
-      UseFlag = true,
-      Default = true,
+      IsEnabled = true,
+      IsDefault = true,
       PriceScope = null,
       DepartmentSize = 1,
       ProductsCount = 35,
@@ -1671,19 +1672,19 @@ namespace PosServer.Implementation.Test
 
     private static readonly ProductsList _productsList2 = new()
     {
-      Id = "EC2EB077-5120-C772-8293-C9954E73C22B",
+      Id = 2,
       Ident = "Прайс",
       Name = "Прайс",
       Description = "",
-      UseFlag = true,
-      Default = false,
+      IsEnabled = true,
+      IsDefault = false,
       PriceScope = null,
       DepartmentSize = 1,
       ProductsCount = 5
     };
 
     /// <summary>
-    /// Returns two shared ProductsList instances. Only _productsList1 has Default set to true.
+    /// Returns two shared ProductsList instances. Only _productsList1 has IsDefault set to true.
     /// </summary>
     internal static ProducstListsResponse ProducstListsResponse => new()
     {
@@ -1934,17 +1935,17 @@ namespace PosServer.Implementation.Test
     };
 
     /// <summary>
-    /// OpenDate and CloseDate are computed once, at type initialisation, so every response reports
-    /// the same times. CloseDate here is 3 minutes after OpenDate.
+    /// CreatedAt and CollectBefore are computed once, at type initialisation, so every response reports
+    /// the same times. CollectBefore here is 3 minutes after CreatedAt.
     /// </summary>
     private static readonly Order _order1 = new Order
     {
       Id = Guid.Parse("95b00173-8ead-4a5c-a5c1-97454c17c281"),
-      Number = "495",
+      ExternalId = 495,
       CityOrder = 0,
       VisitorsCount = 1,
-      CloseDate = DateTime.Now.AddMinutes(3),
-      OpenDate = DateTime.Now,
+      CollectBefore = DateTime.Now.AddMinutes(3),
+      CreatedAt = DateTime.Now,
       State = DocumentState.Process,
       Sum = 66.0F,
       Discount = 0.0F,
@@ -1961,21 +1962,21 @@ namespace PosServer.Implementation.Test
       Phone = null,
       Guests = null,
       Payments = null,
-      Products = new List<OrderItem> { _orderItem1 },
+      Items = new List<OrderItem> { _orderItem1 },
     };
 
     /// <summary>
-    /// Same structure as _order1 with CloseDate 4 minutes after opening. The Id differs from
+    /// Same structure as _order1 with CollectBefore 4 minutes after opening. The Id differs from
     /// _order1 only in its last digit.
     /// </summary>
     private static readonly Order _order2 = new Order
     {
       Id = Guid.Parse("95b00173-8ead-4a5c-a5c1-97454c17c282"),
-      Number = "112",
+      ExternalId = 112,
       CityOrder = 0,
       VisitorsCount = 1,
-      CloseDate = DateTime.Now.AddMinutes(4),
-      OpenDate = DateTime.Now,
+      CollectBefore = DateTime.Now.AddMinutes(4),
+      CreatedAt = DateTime.Now,
       State = DocumentState.Process,
       Sum = 65.0F,
       Discount = 0.0F,
@@ -1992,20 +1993,20 @@ namespace PosServer.Implementation.Test
       Phone = null,
       Guests = null,
       Payments = null,
-      Products = new List<OrderItem> { _orderItem2 },
+      Items = new List<OrderItem> { _orderItem2 },
     };
 
     /// <summary>
-    /// CloseDate is 5 hours after OpenDate. Sum 60 equals the single item's Sum.
+    /// CollectBefore is 5 hours after CreatedAt. Sum 60 equals the single item's Sum.
     /// </summary>
     private static readonly Order _order3 = new()
     {
       Id = Guid.Parse("95b00173-8ead-4a5c-a5c1-97454c17c283"),
-      Number = "774",
+      ExternalId = 774,
       CityOrder = 0,
       VisitorsCount = 1,
-      CloseDate = DateTime.Now.AddHours(5),
-      OpenDate = DateTime.Now,
+      CollectBefore = DateTime.Now.AddHours(5),
+      CreatedAt = DateTime.Now,
       State = DocumentState.Process,
       Sum = 60.0F,
       Discount = 0.0F,
@@ -2022,7 +2023,7 @@ namespace PosServer.Implementation.Test
       Phone = null,
       Guests = null,
       Payments = null,
-      Products = new List<OrderItem> { _orderItem3 }
+      Items = new List<OrderItem> { _orderItem3 }
     };
 
     /// <summary>

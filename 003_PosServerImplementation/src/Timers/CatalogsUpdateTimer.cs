@@ -1,6 +1,5 @@
 using Get.Component.JsonRpc.Exceptions;
 using Microsoft.Extensions.Hosting;
-using PosServer.Data.Core.Extensions;
 using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Services;
 

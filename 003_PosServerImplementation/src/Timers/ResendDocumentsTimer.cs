@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Hosting;
-using PosServer.Data.DTO.Development;
 using PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
-using PosServer.Data.DTO.Enums;
+using PosEnums = PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Services;
 
@@ -99,10 +98,10 @@ internal class ResendDocumentsTimer : BackgroundService
                 return;
             }
 
-            // Only documents in Error or NotSended status are resent; those in any other status
+            // Only documents in Error or NotSend status are resent; those in any other status
             // are left alone.
             var documentsForResend = documentsResult.Entities
-                .Where(e => e.SendingStatus is PosEnums.SendingStatus.Error or PosEnums.SendingStatus.NotSended)
+                .Where(e => e.SendingStatus is PosEnums.SendingStatus.Error or PosEnums.SendingStatus.NotSend)
                 .ToList() ?? new List<PosDocument>();
 
             if (documentsForResend.Count == 0)
@@ -115,8 +114,8 @@ internal class ResendDocumentsTimer : BackgroundService
 
             var result = await _mainHandler.ResendDocuments(documentsForResend.Select(d => d.Id).ToList());
 
-            // Only documents that come back as Sended are counted; a null result is logged as 0.
-            var resendCount = result?.Where(d => d.SendingStatus == PosEnums.SendingStatus.Sended).ToList().Count;
+            // Only documents that come back as Send are counted; a null result is logged as 0.
+            var resendCount = result?.Where(d => d.SendingStatus == PosEnums.SendingStatus.Send).ToList().Count;
             _log.Info($"Resended documents: {resendCount ?? 0}.");
         }
         catch (Exception ex)

@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Hosting;
-using PosServer.Data.DTO.Development;
-using PosServer.Data.DTO.Enums;
+using PosEnums = PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.DTO.Interfaces;
 using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Services;
@@ -75,7 +74,7 @@ internal class SendNotificationsTimer : BackgroundService
         {
             _log.Info("Starting send notifications.");
 
-            var externalConnections = WebsocketHandler.GetExternalConnections<IConnectionInfo>();
+            var externalConnections = WebsocketHandler.GetExternalConnections<IConnectionInfo>(PosEnums.ConnectionType.Terminal);
             // Nothing is sent unless at least one external connection has an open WebSocket.
             if (!externalConnections.Any(c => c.Value.WebSocket.State == WebSocketState.Open))
             {

@@ -276,12 +276,12 @@ public class TerminalRpc : ITerminalRpcMethods
             throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(products)}\" can not be null.");
         }
         
-        // The WithWarehouse purpose requires warehouseId; targetKitchenId is not passed on.
-        if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.WithWarehouse)
+        // The ShipmentFromStorage purpose requires warehouseId; targetKitchenId is not passed on.
+        if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentFromStorage)
     {
         if (warehouseId == -1)
         {
-            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(warehouseId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.WithWarehouse}\".");
+            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(warehouseId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentFromStorage}\".");
         }
 
         return await handler.CreateDocument(
@@ -292,12 +292,12 @@ public class TerminalRpc : ITerminalRpcMethods
             comment: comment);
     }
     
-    // The IntermediateMovement purpose requires targetKitchenId; warehouseId is not passed on.
-    if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.IntermediateMovement)
+    // The ShipmentToProduction purpose requires targetKitchenId; warehouseId is not passed on.
+    if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentToProduction)
     {
         if (targetKitchenId == -1)
         {
-            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(targetKitchenId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.IntermediateMovement}\".");
+            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(targetKitchenId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentToProduction}\".");
         }
         
         return await handler.CreateDocument(

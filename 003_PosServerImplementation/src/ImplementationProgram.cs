@@ -6,6 +6,7 @@ using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Services;
 using PosServer.Implementation.Core;
 using System.Globalization;
+using System.Text;
 
 namespace PosServer.Implementation;
 
@@ -70,6 +71,8 @@ public class ImplementationProgram : IImplementation
             CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("ru-RU");
             CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
             CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("ru-RU");
+            // Label printing encodes ZPL as windows-1251, which needs the code pages provider.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 
             ImplementationOptions = options;
 

@@ -17,14 +17,11 @@ namespace PosServer.Implementation.Converters
         /// <returns>The importance</returns>
         private static Importance GetImportance(Severity severity)
         {
-            // The mapping runs in reverse: NonCritical becomes Critic and TopLevelCritical becomes
-            // Info. Callers test for Critic, so changing these pairs changes how notifications get
-            // their type.
             return severity switch
             {
-                Severity.NonCritical => Importance.Critic,
+                Severity.NonCritical => Importance.Info,
                 Severity.HighImportance => Importance.High,
-                Severity.TopLevelCritical => Importance.Info,
+                Severity.TopLevelCritical => Importance.Critic,
                 _ => Importance.Default,
             };
         }

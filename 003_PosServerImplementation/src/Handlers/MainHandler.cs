@@ -856,7 +856,7 @@ namespace PosServer.Implementation.Handlers
                 if (personalSessionEntity.CurrentSession.OpenAt.ToShortDateString().Equals(DateTime.Now.ToShortDateString())
                     && hasControlInventory && menuEntity?.Entities != null && menuEntity.Entities.Count > 0
                     && menuEntity.Entities.Any(menu => menu.IsEnabled))
-                    throw new JsonRpcException(4406, UIResources.ControlInventoryNotFound);
+                    throw new JsonRpcException(4604, UIResources.ControlInventoryNotFound);
 
                 var request = new UpdatePersonalShiftRequest() { OpenDate = personalSessionEntity.CurrentSession.OpenAt, CloseDate = closedDate };
 
@@ -1151,7 +1151,7 @@ namespace PosServer.Implementation.Handlers
             {
                 var sessions = _repositoryService.GetAllPersonalSessions();
 
-                if (sessions == null || sessions.Count == 0 || sessions.Where(session => session.CurrentSession != null) == null)
+                if (sessions == null || sessions.Count == 0 || !sessions.Any(session => session.CurrentSession != null))
                     throw new JsonRpcException(3504, UIResources.PersonalSessionsNotFoundForControlInventory);
                 
                 if(posDocument.CreateDate.ToShortDateString() != DateTime.Now.ToShortDateString())
@@ -1264,9 +1264,7 @@ namespace PosServer.Implementation.Handlers
                         throw new JsonRpcException(7407, UIResources.DocumentProductsCantBeEmpty);
 
                     posDocument.ExternalId = await _mainHelper.SendDocument(document);
-                    // The status is set to Send regardless of the returned external id, unlike
-                    // SendDocument.
-                    posDocument.SendingStatus = SendingStatus.Send;
+                    posDocument.SendingStatus = posDocument.ExternalId == null ? SendingStatus.Error : SendingStatus.Send;
 
                     _repositoryService.AddOrUpdateDocument(terminalEntity.Id, posDocument);
 
@@ -1631,7 +1629,7 @@ namespace PosServer.Implementation.Handlers
             var cookingPlanEntity = cookingPlans.Entities.FirstOrDefault(c => c.Date.Date == date.Date);
 
             if (cookingPlanEntity == null)
-                cookingPlanEntity = new CookingPlan() { Id = Guid.NewGuid(), Date = DateTime.Now, DocumentsIds = new(), Items = new() };
+                cookingPlanEntity = new CookingPlan() { Id = Guid.NewGuid(), Date = date, DocumentsIds = new(), Items = new() };
 
             // The plan for this date is taken out here and re-added below, so the stored list
             // keeps a single plan per date.
@@ -1653,12 +1651,11 @@ namespace PosServer.Implementation.Handlers
                 {
                     var span = document.CompletedDate.Value.TimeOfDay.TotalSeconds;
 
-                    // Buckets by completion time of day. Up to 12:00 inclusive (9:00 is 32400 s,
-                    // 12:00 is 43200 s) counts as Morning, up to 15:00 as Noon, up to 18:00 as
+                    // Buckets by completion time of day. Up to 12:00 inclusive (12:00 is 43200 s),
+                    // before 9:00 included, counts as Morning, up to 15:00 as Noon, up to 18:00 as
                     // Evening, and later as LateEvening. For example, 10:30 is 37800 s, which is
-                    // Morning. Times before 9:00 fail the first test and fall through to the later
-                    // checks, so they land in Noon.
-                    var period = span >= periods[PeriodType.Morning].TotalSeconds && span <= periods[PeriodType.Noon].TotalSeconds ?
+                    // Morning.
+                    var period = span <= periods[PeriodType.Noon].TotalSeconds ?
                         PeriodType.Morning :
                         span <= periods[PeriodType.Evening].TotalSeconds ? PeriodType.Noon :
                         span <= periods[PeriodType.LateEvening].TotalSeconds ? PeriodType.Evening :

@@ -1,9 +1,11 @@
 using System;
+using System.Text.Json;
 using System.Threading.Tasks;
 using Get.Component.JsonRpc.Handler;
 using Microsoft.AspNetCore.SignalR.Client;
 using PosServer.Data.DTO.Dictionaries.Documents;
 using PosServer.Data.DTO.Enums;
+using PosServer.Data.DTO.Enums.ServerEnums.SignalR;
 using PosServer.Data.DTO.SignalR;
 using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Helpers;
@@ -19,6 +21,7 @@ public class SignalRHandler : IServerNotificationsHandler
     private readonly IRepositoryService RepositoryService;
     private readonly IOperatingSystemHelper OperatingSystemHelper;
     private readonly IMainHandler MainHandler;
+    private HubConnection Connection;
 
     public SignalRHandler(ILogService log, IRepositoryService repositoryService, IOperatingSystemHelper operatingSystemHelper,
         IMainHandler mainHandler)
@@ -31,19 +34,21 @@ public class SignalRHandler : IServerNotificationsHandler
 
     public async Task SetupHandlers(HubConnection connection)
     {
+        Connection = connection;
         connection.On(SignalREndPoints.PingMethod, OnPingMessage);
 
         connection.On<Notification>(SignalREndPoints.NotificationMethod, OnNotification);
         connection.On<ServerSystemEvent>(SignalREndPoints.SystemEventMethod, OnSystemEvent);
-        connection.On<NewActOfCookingTask>(SignalREndPoints.QuestMethod, OnNewTask);
-        connection.On<NewInventoryTask>(SignalREndPoints.QuestMethod, OnNewTask);
+        // One handler per method name: the client binds a payload to the first handler's type.
+        connection.On<JsonElement>(SignalREndPoints.QuestMethod, task => task.GetProperty("type").Deserialize<TaskType>() == TaskType.Inventory
+            ? OnNewTask(task.Deserialize<NewInventoryTask>()) : OnNewTask(task.Deserialize<NewActOfCookingTask>()));
         connection.On<UpdateImplementationTask>(SignalREndPoints.UpdateMethod, OnNewTask);
     }
 
     public async Task OnPingMessage()
     {
         Log.Info($"Received \"{SignalREndPoints.PingMethod}\" from server.");
-        await SendPongToServer();
+        await Connection.SendAsync(SignalREndPoints.PongMethod, await SendPongToServer());
     }
 
     public async Task OnNewTask(UpdateImplementationTask task)

@@ -114,7 +114,7 @@ namespace PosServer.Implementation.Handlers
                             CallBackDataList.TryAdd(response.requestId, (response.data, DateTime.Now));
                         }
 
-                        return;
+                        continue;
                     }
                 }
             }

@@ -226,8 +226,8 @@ namespace PosServer.Implementation.Services
                     if (!Uri.IsWellFormedUriString(fileUrl, UriKind.Absolute))
                     {
                         fileUrl = new Uri(new Uri(baseUrl), fileUrl).AbsoluteUri;
-                        links.Add(fileUrl);
                     }
+                    links.Add(fileUrl);
                 }
             }
 

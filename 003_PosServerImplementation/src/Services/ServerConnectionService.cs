@@ -253,7 +253,7 @@ public class ServerConnectionService : IServerConnectionService, IDisposable
     
     public async Task<TResult?> UpdateStopList<TRequest, TResult>(TRequest body)
     {
-        return await SendAsync<TResult, TRequest>("/sushiPoints/api/stoppedProducts", HttpMethod.Put, body);
+        return await SendAsync<TResult, TRequest>("sushiPoints/api/stoppedProducts", HttpMethod.Put, body);
     }
     
     public async Task<TResult?> GetProductsImages<TResult>(int pageNumber)

@@ -52,7 +52,7 @@ internal class UiService : IUiService
     public void UpdateConfig()
     {
         //Get app-config.json for update with valid url
-        var path = Path.Combine(CoreData.UiPath!, "assets\\app-config.json");
+        var path = Path.Combine(CoreData.UiPath!, "assets", "app-config.json");
         if (!File.Exists(path))
         {
             return;

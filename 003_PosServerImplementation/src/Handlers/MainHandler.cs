@@ -530,7 +530,7 @@ namespace PosServer.Implementation.Handlers
 
             // Only Available orders can be cancelled. Orders already in work cannot.
             if (order.OrderStatus != OrderStatus.Available)
-                throw new JsonRpcException(11403, string.Format(UIResources.OrderChangeProhibitedOperationByAvailableStatus, OrderStatus.Available));
+                throw new JsonRpcException(11403, string.Format(UIResources.OrderChangeProhibitedOperationByAvailableStatus, order.Id, OrderStatus.Available));
 
             order.OrderStatus = OrderStatus.Cancelled;
 
@@ -979,7 +979,7 @@ namespace PosServer.Implementation.Handlers
             // Only Available orders can start a document, which prevents two documents for one
             // order.
             if (order.OrderStatus != OrderStatus.Available)
-                throw new JsonRpcException(5503, string.Format(UIResources.OrderStatusIncorrectForCreateDocumentByAvailableStatus, OrderStatus.Available));
+                throw new JsonRpcException(5503, string.Format(UIResources.OrderStatusIncorrectForCreateDocumentByAvailableStatus, order.Id, order.OrderStatus, OrderStatus.Available));
 
             var documentTypeEntity = _repositoryService.GetDocumentTypes(terminalEntity.Id);
 

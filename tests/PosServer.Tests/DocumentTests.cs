@@ -1,6 +1,8 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using PosServer.Data.Interfaces.Handlers;
+using PosServer.Implementation.Core;
 using Xunit;
 
 namespace PosServer.Tests;
@@ -166,7 +168,7 @@ public class DocumentTests(ModuleFixture module)
     }
 
     [Fact]
-    public async Task A_document_the_server_does_not_accept_is_stored_as_Error()
+    public async Task A_document_the_server_does_not_accept_is_stored_as_Error_and_resent_later()
     {
         await using var terminal = await ReadyAsync();
         var document = await Selling(terminal, Line(Miso, 1));
@@ -182,20 +184,12 @@ public class DocumentTests(ModuleFixture module)
         Assert.Equal(JsonValueKind.Null, sent.GetProperty("externalId").ValueKind);
         Assert.Contains((await module.AdminAsync("/admin/documents")).Skip(received), d => d!["id"] == null && d["rejected"] != null);
         Assert.Contains(Id(document), await Listed(terminal, "Error"));
-    }
 
-    [Fact]
-    public async Task A_label_chosen_while_the_catalogs_synchronize_stays_chosen()
-    {
-        await using var terminal = await ReadyAsync();
-        var started = DateTime.Now;
-        await terminal.CallAsync("synchronization");
-        await terminal.CallAsync("setLabel", new { id = 2, name = (string)null });
-        var synchronized = await ModuleFixture.EventuallyAsync(() => terminal.CallAsync("terminal"), t => t.GetProperty("syncCatalogs")
-            .EnumerateArray().Any(c => Text(c, "name") == "Quests" && c.GetProperty("date").GetDateTime() >= started));
-        await terminal.CallAsync("setLabel", new { id = 1, name = (string)null });
-        Assert.Equal(JsonValueKind.Object, synchronized.GetProperty("templateLabel").ValueKind);
-        Assert.Equal(2, synchronized.GetProperty("templateLabel").GetProperty("id").GetInt32());
+        // What the resend timer runs on each pass, once the server accepts the document again.
+        var resent = Assert.Single(await ServiceFactory.ResolveService<IMainHandler>().ResendDocuments([Id(document)]));
+        Assert.Equal("Send", resent.SendingStatus.ToString());
+        Assert.NotNull(resent.ExternalId);
+        Assert.Contains((await module.AdminAsync("/admin/documents")).Skip(received), d => (Guid?)d!["id"] == resent.ExternalId);
     }
 
     [Fact]

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.FileProviders;
 using PosServer.StandIn;
@@ -34,14 +33,6 @@ builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamin
 
 var app = builder.Build();
 
-// The module writes "//sushiPoints/api/stoppedProducts": collapse repeated slashes before routing.
-app.Use((context, next) =>
-{
-    var path = context.Request.Path.Value;
-    if (path != null && path.Contains("//"))
-        context.Request.Path = new PathString(Regex.Replace(path, "/{2,}", "/"));
-    return next(context);
-});
 app.UseStaticFiles(new StaticFileOptions
 {
     FileProvider = new PhysicalFileProvider(repoFolder),

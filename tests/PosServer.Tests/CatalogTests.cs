@@ -83,6 +83,11 @@ public class CatalogTests(ModuleFixture module)
             Assert.Contains(shifts, s => s["body"]!["close_date"] != null);
             Assert.False((await terminal.CallAsync("personalSessionOpened", new { pin })).GetBoolean());
             Assert.Equal(3504, await CodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
+
+            // With no shift open anywhere, today's control inventory is not sent.
+            var controlInventory = (await terminal.CallAsync("documents")).GetProperty("entities").EnumerateArray()
+                .First(d => d.GetProperty("posDocumentType").GetString() == "ControlInventory" && d.GetProperty("createDate").GetDateTime().Date == DateTime.Today);
+            Assert.Equal(3504, await CodeAsync(() => terminal.CallAsync("send", new { documentId = controlInventory.GetProperty("id").GetGuid() })));
         }
         finally
         {

@@ -177,7 +177,12 @@ public class DocumentTests(ModuleFixture module)
 
         (await module.StandIn.DeleteAsync("/admin/store/document_types/1")).EnsureSuccessStatusCode();
         JsonElement sent;
-        try { sent = await Send(terminal, document); }
+        try
+        {
+            sent = await Send(terminal, document);
+            var refusedAgain = Assert.Single(await ServiceFactory.ResolveService<IMainHandler>().ResendDocuments([Id(document)]));
+            Assert.Equal("Error", refusedAgain.SendingStatus.ToString());
+        }
         finally { (await module.StandIn.PostAsJsonAsync("/admin/store/document_types", documentType)).EnsureSuccessStatusCode(); }
 
         Assert.Equal("Error", Text(sent, "sendingStatus"));

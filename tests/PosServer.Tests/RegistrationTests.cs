@@ -38,6 +38,9 @@ public class RegistrationTests(ModuleFixture module)
 
         await using var authorized = await module.AuthorizedAsync();
         Assert.True((await authorized.CallAsync("ping")).GetBoolean());
+        // A terminal's answer to a push (a frame without "method") does not end the connection.
+        await authorized.SendAsync(new { jsonrpc = "2.0", id = Guid.NewGuid(), result = true });
+        Assert.True((await authorized.CallAsync("ping")).GetBoolean());
         Assert.Equal(ModuleFixture.TerminalId, (await authorized.CallAsync("terminal")).GetProperty("id").GetGuid());
     }
 }

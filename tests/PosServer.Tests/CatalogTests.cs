@@ -15,7 +15,7 @@ public class CatalogTests(ModuleFixture module)
     public async Task Synchronization_dates_every_catalog_and_pushes_catalogUpdated_to_an_authorized_terminal()
     {
         await using var terminal = await module.AuthorizedAsync();
-        var started = await SynchronizeAsync(terminal);
+        var started = await ModuleFixture.SynchronizeAsync(terminal);
 
         var pushed = new HashSet<string>();
         while (!Catalogs.All(pushed.Contains))
@@ -41,9 +41,9 @@ public class CatalogTests(ModuleFixture module)
         var employee = await terminal.CallAsync("userByPin", new { pin = "1111" });
         Assert.Equal(Guid.Parse("e0000000-0000-0000-0000-000000000001"), employee.GetProperty("id").GetGuid());
 
-        Assert.Equal(3404, await CodeAsync(() => terminal.CallAsync("userByPin", new { pin = "no such pin" })));
-        Assert.Equal(3404, await CodeAsync(() => terminal.CallAsync("personalSessionOpened", new { pin = "no such pin" })));
-        Assert.Equal(3404, await CodeAsync(() => terminal.CallAsync("openPersonalSession", new { pin = "no such pin" })));
+        Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("userByPin", new { pin = "no such pin" })));
+        Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("personalSessionOpened", new { pin = "no such pin" })));
+        Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("openPersonalSession", new { pin = "no such pin" })));
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class CatalogTests(ModuleFixture module)
             var documents = (await terminal.CallAsync("documents")).GetProperty("entities").EnumerateArray();
             if (!documents.Any(d => d.GetProperty("posDocumentType").GetString() == "ControlInventory" && d.GetProperty("createDate").GetDateTime().Date == DateTime.Today))
             {
-                Assert.Equal(4604, await CodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
+                Assert.Equal(4604, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
                 Assert.True((await terminal.CallAsync("personalSessionOpened", new { pin })).GetBoolean());
                 var inventory = await terminal.CallAsync("createControlInventory");
                 Assert.Equal("ControlInventory", inventory.GetProperty("posDocumentType").GetString());
@@ -82,12 +82,12 @@ public class CatalogTests(ModuleFixture module)
             Assert.Equal(2, shifts.Count);
             Assert.Contains(shifts, s => s["body"]!["close_date"] != null);
             Assert.False((await terminal.CallAsync("personalSessionOpened", new { pin })).GetBoolean());
-            Assert.Equal(3504, await CodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
+            Assert.Equal(3504, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
 
             // With no shift open anywhere, today's control inventory is not sent.
             var controlInventory = (await terminal.CallAsync("documents")).GetProperty("entities").EnumerateArray()
                 .First(d => d.GetProperty("posDocumentType").GetString() == "ControlInventory" && d.GetProperty("createDate").GetDateTime().Date == DateTime.Today);
-            Assert.Equal(3504, await CodeAsync(() => terminal.CallAsync("send", new { documentId = controlInventory.GetProperty("id").GetGuid() })));
+            Assert.Equal(3504, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("send", new { documentId = controlInventory.GetProperty("id").GetGuid() })));
         }
         finally
         {
@@ -122,7 +122,7 @@ public class CatalogTests(ModuleFixture module)
             Assert.True((await terminal.CallAsync("setLabel", new { id = -1, name = "Стандартная 58x40" })).GetBoolean());
             Assert.Equal(1, await TemplateIdAsync(terminal));
 
-            Assert.Equal(6504, await CodeAsync(() => terminal.CallAsync("setLabel", new { id = 999, name = "Нет такой" })));
+            Assert.Equal(6504, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("setLabel", new { id = 999, name = "Нет такой" })));
             Assert.Equal(1, await TemplateIdAsync(terminal));
         }
         finally
@@ -132,18 +132,6 @@ public class CatalogTests(ModuleFixture module)
         }
     }
 
-    /// <summary>Starts a synchronization and waits until the terminal stores its result; gives the time it started.</summary>
-    private static async Task<DateTime> SynchronizeAsync(Terminal terminal)
-    {
-        var started = DateTime.Now;
-        Assert.True((await terminal.CallAsync("synchronization")).GetBoolean());
-        var info = await ModuleFixture.EventuallyAsync(() => terminal.CallAsync("synchronizationInfo"), Synchronized);
-        Assert.True(Synchronized(info), "The synchronization did not finish.");
-        return started;
-
-        bool Synchronized(JsonElement catalogs) => catalogs.EnumerateArray().Any(c => c.GetProperty("name").GetString() == "Nomenclature"
-            && c.GetProperty("date").ValueKind == JsonValueKind.String && c.GetProperty("date").GetDateTime() >= started);
-    }
 
     private async Task<List<JsonNode>> ShiftsAsync(Guid employeeId) =>
         (await module.AdminAsync("/admin/shifts")).Where(s => s!["employee_id"]!.GetValue<string>() == employeeId.ToString()).ToList();
@@ -154,5 +142,4 @@ public class CatalogTests(ModuleFixture module)
     private static async Task<int> TemplateIdAsync(Terminal terminal) =>
         (await terminal.CallAsync("terminal")).GetProperty("templateLabel").GetProperty("id").GetInt32();
 
-    private static async Task<int> CodeAsync(Func<Task> call) => (await Assert.ThrowsAsync<RpcException>(call)).Code;
 }

@@ -17,21 +17,6 @@ public class DocumentTests(ModuleFixture module)
 
     private static string Name(Guid product) => Names[int.Parse(product.ToString()[^1..]) - 1];
 
-    /// <summary>An authorized terminal with the catalogs held and the first label chosen.</summary>
-    private async Task<Terminal> ReadyAsync()
-    {
-        var terminal = await module.AuthorizedAsync();
-        // The synchronizations at the start write back the terminal they read, dropping a label chosen meanwhile.
-        var registered = (await terminal.CallAsync("terminal")).GetProperty("registerDate").GetDateTime();
-        if (registered.AddSeconds(10) - DateTime.Now is { Ticks: > 0 } wait)
-            await Task.Delay(wait);
-        await terminal.CallAsync("menu");
-        await terminal.CallAsync("documentTypes");
-        await terminal.CallAsync("labels");
-        Assert.True((await terminal.CallAsync("setLabel", new { id = 1, name = (string)null })).GetBoolean());
-        return terminal;
-    }
-
     private static object Line(Guid id, decimal amount, string type = "Dish") =>
         new { product_id = id, amount, name = Name(id), isWeight = false, isNeedSend = true, isNeedPrint = true, type };
 
@@ -39,7 +24,7 @@ public class DocumentTests(ModuleFixture module)
 
     private static Task<JsonElement> Send(Terminal terminal, JsonElement document) => terminal.CallAsync("send", new { documentId = Id(document) });
 
-    private static Task Refused(int code, Terminal terminal, object parameters) => Fails(code, () => Add(terminal, parameters));
+    private static Task Refused(int code, Terminal terminal, object parameters) => ModuleFixture.Fails(code, () => Add(terminal, parameters));
 
     private static Task<JsonElement> Selling(Terminal terminal, params object[] products) =>
         Add(terminal, new { documentTypeId = 1, documentPurpose = "Selling", products });
@@ -76,7 +61,6 @@ public class DocumentTests(ModuleFixture module)
     private static async Task<List<Guid>> Listed(Terminal terminal, string status) =>
         (await terminal.CallAsync("documents", new { statuses = new[] { status } })).GetProperty("entities").EnumerateArray().Select(Id).ToList();
 
-    private static async Task Fails(int code, Func<Task> call) => Assert.Equal(code, (await Assert.ThrowsAsync<RpcException>(call)).Code);
 
     /// <summary>Runs the action and gives the texts the stand-in printer received meanwhile, once count of them are complete.</summary>
     private async Task<List<string>> PrintedBy(Func<Task> action, int count)
@@ -94,7 +78,7 @@ public class DocumentTests(ModuleFixture module)
     [Fact]
     public async Task AddOrUpdate_creates_documents_by_purpose_and_they_are_listed()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         object[] products = [Line(Rice, 1.5m, "Prepared")];
 
         await Refused(400, terminal, new { documentTypeId = 2, documentPurpose = "ShipmentFromStorage", products });
@@ -118,21 +102,21 @@ public class DocumentTests(ModuleFixture module)
     [Fact]
     public async Task AddOrUpdate_refuses_a_call_without_what_a_document_needs()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         object[] products = [Line(Philadelphia, 1)];
 
         await Refused(400, terminal, new { documentPurpose = "Selling", products });
         await Refused(400, terminal, new { documentTypeId = 1, products });
         await Refused(400, terminal, new { documentTypeId = 1, documentPurpose = "Selling" });
         await Refused(9504, terminal, new { documentTypeId = 1, documentPurpose = "ShipmentFromStorage", products, warehouseId = 1 });
-        await Fails(7407, () => Selling(terminal));
-        await Fails(4406, () => terminal.CallAsync("documentById", new { documentId = Guid.NewGuid() }));
+        await ModuleFixture.Fails(7407, () => Selling(terminal));
+        await ModuleFixture.Fails(4406, () => terminal.CallAsync("documentById", new { documentId = Guid.NewGuid() }));
     }
 
     [Fact]
     public async Task An_unsent_document_gets_new_products_and_other_documents_are_refused()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         var document = await Selling(terminal, Line(Philadelphia, 1));
         var documentId = Id(document).ToString();
 
@@ -151,7 +135,7 @@ public class DocumentTests(ModuleFixture module)
     [Fact]
     public async Task Send_posts_a_selling_document_prints_its_labels_and_marks_it_Send()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         var document = await Selling(terminal, Line(Philadelphia, 2), Line(Miso, 1));
         JsonElement sent = default;
 
@@ -163,14 +147,14 @@ public class DocumentTests(ModuleFixture module)
         Assert.Equal([Philadelphia, Miso], posted["document_products"]!.AsArray().Select(p => Guid.Parse((string)p!["product_id"])));
         Assert.Contains(labels, l => l.StartsWith("^XA") && l.Contains(Name(Philadelphia)));
         Assert.Contains(labels, l => l.Contains(Name(Miso)));
-        await Fails(4402, () => Send(terminal, document));
+        await ModuleFixture.Fails(4402, () => Send(terminal, document));
         Assert.Contains(Id(document), await Listed(terminal, "Send"));
     }
 
     [Fact]
     public async Task A_document_the_server_does_not_accept_is_stored_as_Error_and_resent_later()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         var document = await Selling(terminal, Line(Miso, 1));
         var documentType = (await module.AdminAsync("/admin/store/document_types")).Single(t => (int)t!["id"] == 1);
         var received = (await module.AdminAsync("/admin/documents")).Count;
@@ -200,7 +184,7 @@ public class DocumentTests(ModuleFixture module)
     [Fact]
     public async Task CreateControlInventory_collects_todays_sent_dishes_into_one_document_a_day()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         await Send(terminal, await Selling(terminal, Line(California, 4), Line(Rice, 1, "Prepared")));
 
         var inventory = await terminal.CallAsync("createControlInventory");
@@ -217,7 +201,7 @@ public class DocumentTests(ModuleFixture module)
     [Fact]
     public async Task Reprint_prints_failed_lines_and_closes_the_order_and_the_printer_takes_a_sticker_and_calibration()
     {
-        await using var terminal = await ReadyAsync();
+        await using var terminal = await module.LabelledAsync();
         var orderId = await OrderAsync(terminal, (Philadelphia, 1), (Miso, 2));
         var document = await Add(terminal, new { documentTypeId = 1, orderId });
         var kitchen = (await module.AdminAsync("/admin/store/kitchens")).Single(k => (int)k!["id"] == 1)!.AsObject();
@@ -249,7 +233,7 @@ public class DocumentTests(ModuleFixture module)
         Assert.Contains(labels, l => l.Contains(Name(Philadelphia)));
         Assert.Contains(labels, l => l.Contains(Name(Miso)));
         Assert.Equal("Cancelled", await OrderStatus(terminal, orderId));
-        await Fails(4704, async () => await terminal.CallAsync("reprint", new { documentId = Id(await Storage(terminal)) }));
+        await ModuleFixture.Fails(4704, async () => await terminal.CallAsync("reprint", new { documentId = Id(await Storage(terminal)) }));
 
         var sticker = await PrintedBy(async () => Assert.True((await terminal.CallAsync("printSticker", new { documentProduct = Line(California, 1) })).GetBoolean()), 1);
         Assert.Contains(Name(California), Assert.Single(sticker));

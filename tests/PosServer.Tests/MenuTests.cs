@@ -36,8 +36,8 @@ public class MenuTests(ModuleFixture module)
         Assert.Equal(new[] { Rice }, Ids(await terminal.CallAsync("search", new { menuId, query = "рис", productTypes = new[] { "Prepared" } })));
 
         var unknown = Guid.NewGuid();
-        Assert.Equal(7404, await CodeAsync(() => terminal.CallAsync("menuById", new { menuId = unknown })));
-        Assert.Equal(7404, await CodeAsync(() => terminal.CallAsync("search", new { menuId = unknown, query = "Ролл" })));
+        Assert.Equal(7404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("menuById", new { menuId = unknown })));
+        Assert.Equal(7404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("search", new { menuId = unknown, query = "Ролл" })));
     }
 
     [Fact]
@@ -48,20 +48,20 @@ public class MenuTests(ModuleFixture module)
         try
         {
             await SetEnabledAsync(stored, true);
-            await SynchronizeAsync(terminal);
+            await ModuleFixture.SynchronizeAsync(terminal);
             var menuId = Assert.Single(await MenusAsync(terminal), m => m.GetProperty("externalId").GetInt32() == 2).GetProperty("id").GetGuid();
             Assert.Equal("Закупки", (await terminal.CallAsync("menuById", new { menuId })).GetProperty("name").GetString());
 
             await SetEnabledAsync(stored, false);
-            await SynchronizeAsync(terminal);
+            await ModuleFixture.SynchronizeAsync(terminal);
             Assert.DoesNotContain(await MenusAsync(terminal), m => m.GetProperty("externalId").GetInt32() == 2);
-            Assert.Equal(7405, await CodeAsync(() => terminal.CallAsync("menuById", new { menuId })));
-            Assert.Equal(7405, await CodeAsync(() => terminal.CallAsync("search", new { menuId, query = "Лосось" })));
+            Assert.Equal(7405, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("menuById", new { menuId })));
+            Assert.Equal(7405, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("search", new { menuId, query = "Лосось" })));
         }
         finally
         {
             (await module.StandIn.PostAsJsonAsync("/admin/store/internal_product_lists", stored)).EnsureSuccessStatusCode();
-            await SynchronizeAsync(terminal);
+            await ModuleFixture.SynchronizeAsync(terminal);
         }
     }
 
@@ -101,17 +101,6 @@ public class MenuTests(ModuleFixture module)
         (await module.StandIn.PostAsJsonAsync("/admin/store/internal_product_lists", copy)).EnsureSuccessStatusCode();
     }
 
-    /// <summary>Starts a synchronization and waits until the terminal stores its result.</summary>
-    private static async Task SynchronizeAsync(Terminal terminal)
-    {
-        var started = DateTime.Now;
-        Assert.True((await terminal.CallAsync("synchronization")).GetBoolean());
-        var info = await ModuleFixture.EventuallyAsync(() => terminal.CallAsync("synchronizationInfo"), Synchronized);
-        Assert.True(Synchronized(info), "The synchronization did not finish.");
-
-        bool Synchronized(JsonElement catalogs) => catalogs.EnumerateArray().Any(c => c.GetProperty("name").GetString() == "Nomenclature"
-            && c.GetProperty("date").ValueKind == JsonValueKind.String && c.GetProperty("date").GetDateTime() >= started);
-    }
 
     private static async Task<List<JsonElement>> MenusAsync(Terminal terminal, object parameters = null) =>
         (await terminal.CallAsync("menu", parameters)).GetProperty("entities").EnumerateArray().ToList();
@@ -120,5 +109,4 @@ public class MenuTests(ModuleFixture module)
         (menuOrProducts.ValueKind == JsonValueKind.Array ? menuOrProducts : menuOrProducts.GetProperty("products"))
             .EnumerateArray().Select(p => p.GetProperty("id").GetGuid()).ToList();
 
-    private static async Task<int> CodeAsync(Func<Task> call) => (await Assert.ThrowsAsync<RpcException>(call)).Code;
 }

@@ -85,6 +85,39 @@ public sealed class ModuleFixture : IAsyncLifetime
         return terminal;
     }
 
+    /// <summary>An authorized terminal with the catalogs held and the first label chosen.</summary>
+    public async Task<Terminal> LabelledAsync()
+    {
+        var terminal = await AuthorizedAsync();
+        // The synchronizations at the start write back the terminal they read, dropping a label chosen meanwhile.
+        var registered = (await terminal.CallAsync("terminal")).GetProperty("registerDate").GetDateTime();
+        if (registered.AddSeconds(10) - DateTime.Now is { Ticks: > 0 } wait)
+            await Task.Delay(wait);
+        await terminal.CallAsync("menu");
+        await terminal.CallAsync("documentTypes");
+        await terminal.CallAsync("labels");
+        Assert.True((await terminal.CallAsync("setLabel", new { id = 1, name = (string)null })).GetBoolean());
+        return terminal;
+    }
+
+    /// <summary>Starts a synchronization and waits until the terminal stores its result; gives the time it started.</summary>
+    public static async Task<DateTime> SynchronizeAsync(Terminal terminal)
+    {
+        var started = DateTime.Now;
+        Assert.True((await terminal.CallAsync("synchronization")).GetBoolean());
+        var info = await EventuallyAsync(() => terminal.CallAsync("synchronizationInfo"), Synchronized);
+        Assert.True(Synchronized(info), "The synchronization did not finish.");
+        return started;
+
+        bool Synchronized(JsonElement catalogs) => catalogs.EnumerateArray().Any(c => c.GetProperty("name").GetString() == "Nomenclature"
+            && c.GetProperty("date").ValueKind == JsonValueKind.String && c.GetProperty("date").GetDateTime() >= started);
+    }
+
+    /// <summary>The module's error code for a call that must be refused.</summary>
+    public static async Task<int> ErrorCodeAsync(Func<Task> call) => (await Assert.ThrowsAsync<RpcException>(call)).Code;
+
+    public static async Task Fails(int code, Func<Task> call) => Assert.Equal(code, await ErrorCodeAsync(call));
+
     public async Task<JsonArray> AdminAsync(string path) => (await StandIn.GetFromJsonAsync<JsonNode>(path))!.AsArray();
 
     public async Task PushAsync(string method, object payload = null)

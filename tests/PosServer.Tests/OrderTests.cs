@@ -39,7 +39,6 @@ public class OrderTests(ModuleFixture module)
     private static Task<JsonElement> FromOrder(Terminal terminal, string orderId, int documentTypeId = 1) =>
         terminal.CallAsync("addOrUpdate", new { documentTypeId, orderId });
 
-    private static async Task Fails(int code, Func<Task> call) => Assert.Equal(code, (await Assert.ThrowsAsync<RpcException>(call)).Code);
 
     [Fact]
     public async Task An_order_fetched_by_id_is_listed_and_can_be_cancelled_only_while_Available()
@@ -59,7 +58,7 @@ public class OrderTests(ModuleFixture module)
         Assert.DoesNotContain(id, await OrderIdsAsync(terminal, "Available"));
         Assert.Contains(id, await OrderIdsAsync(terminal, "Cancelled"));
         Assert.Equal("Cancelled", await StatusAsync(terminal, id));
-        await Fails(11403, () => terminal.CallAsync("changeOrderStatus", new { orderId = id }));
+        await ModuleFixture.Fails(11403, () => terminal.CallAsync("changeOrderStatus", new { orderId = id }));
     }
 
     [Fact]
@@ -83,22 +82,14 @@ public class OrderTests(ModuleFixture module)
         await terminal.CallAsync("menu");
         var unknown = Guid.NewGuid();
 
-        await Fails(5406, () => terminal.CallAsync("orderById", new { orderId = unknown }));
-        await Fails(5404, () => terminal.CallAsync("changeOrderStatus", new { orderId = unknown }));
+        await ModuleFixture.Fails(5406, () => terminal.CallAsync("orderById", new { orderId = unknown }));
+        await ModuleFixture.Fails(5404, () => terminal.CallAsync("changeOrderStatus", new { orderId = unknown }));
     }
 
     [Fact]
     public async Task A_document_made_from_an_order_carries_it_and_its_sending_closes_the_order()
     {
-        await using var terminal = await module.AuthorizedAsync();
-        // The synchronizations at the start write back the terminal they read, dropping a label chosen meanwhile.
-        var registered = (await terminal.CallAsync("terminal")).GetProperty("registerDate").GetDateTime();
-        if (registered.AddSeconds(10) - DateTime.Now is { Ticks: > 0 } wait)
-            await Task.Delay(wait);
-        await terminal.CallAsync("menu");
-        await terminal.CallAsync("documentTypes");
-        await terminal.CallAsync("labels");
-        await terminal.CallAsync("setLabel", new { id = 1, name = (string)null });
+        await using var terminal = await module.LabelledAsync();
         var orderId = await FetchedOrderAsync(terminal, Philadelphia, Miso);
 
         var document = await FromOrder(terminal, orderId);
@@ -117,13 +108,13 @@ public class OrderTests(ModuleFixture module)
         Assert.Equal("Cancelled", await StatusAsync(terminal, orderId));
 
         var foreign = await FetchedOrderAsync(terminal, Salmon);
-        await Fails(9504, () => FromOrder(terminal, foreign, 2));
-        await Fails(7604, () => FromOrder(terminal, foreign));
+        await ModuleFixture.Fails(9504, () => FromOrder(terminal, foreign, 2));
+        await ModuleFixture.Fails(7604, () => FromOrder(terminal, foreign));
         Assert.Equal("Available", await StatusAsync(terminal, foreign));
-        await Fails(12400, () => FromOrder(terminal, "order"));
-        await Fails(5406, () => FromOrder(terminal, Guid.NewGuid().ToString()));
+        await ModuleFixture.Fails(12400, () => FromOrder(terminal, "order"));
+        await ModuleFixture.Fails(5406, () => FromOrder(terminal, Guid.NewGuid().ToString()));
         var taken = await FetchedOrderAsync(terminal);
         await FromOrder(terminal, taken);
-        await Fails(5503, () => FromOrder(terminal, taken));
+        await ModuleFixture.Fails(5503, () => FromOrder(terminal, taken));
     }
 }

@@ -41,7 +41,9 @@ public class CatalogTests(ModuleFixture module)
         var employee = await terminal.CallAsync("userByPin", new { pin = "1111" });
         Assert.Equal(Guid.Parse("e0000000-0000-0000-0000-000000000001"), employee.GetProperty("id").GetGuid());
 
-        Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("userByPin", new { pin = "no such pin" })));
+        var unknownPin = await Assert.ThrowsAsync<RpcException>(() => terminal.CallAsync("userByPin", new { pin = "no such pin" }));
+        Assert.Equal(3404, unknownPin.Code);
+        Assert.Contains("no such pin", unknownPin.Message);
         Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("personalSessionOpened", new { pin = "no such pin" })));
         Assert.Equal(3404, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("openPersonalSession", new { pin = "no such pin" })));
     }

@@ -110,7 +110,10 @@ public class DocumentTests(ModuleFixture module)
         await Refused(400, terminal, new { documentTypeId = 1, documentPurpose = "Selling" });
         await Refused(9504, terminal, new { documentTypeId = 1, documentPurpose = "ShipmentFromStorage", products, warehouseId = 1 });
         await ModuleFixture.Fails(7407, () => Selling(terminal));
-        await ModuleFixture.Fails(4406, () => terminal.CallAsync("documentById", new { documentId = Guid.NewGuid() }));
+        var unknownId = Guid.NewGuid();
+        var unknownDocument = await Assert.ThrowsAsync<RpcException>(() => terminal.CallAsync("documentById", new { documentId = unknownId }));
+        Assert.Equal(4406, unknownDocument.Code);
+        Assert.Contains(unknownId.ToString(), unknownDocument.Message);
     }
 
     [Fact]

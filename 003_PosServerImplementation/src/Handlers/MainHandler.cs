@@ -526,7 +526,7 @@ namespace PosServer.Implementation.Handlers
         {
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
 
-            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException(5404, UIResources.OrderNotFoundById);
+            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException(5404, string.Format(UIResources.OrderNotFoundById, orderId));
 
             // Only Available orders can be cancelled. Orders already in work cannot.
             if (order.OrderStatus != OrderStatus.Available)
@@ -561,7 +561,7 @@ namespace PosServer.Implementation.Handlers
                 throw new JsonRpcException(3406, UIResources.UsersListEmptyOrNull);
 
             var employee = employeeEntity.Entities.FirstOrDefault(emp => !string.IsNullOrEmpty(emp.PinCode) && emp.PinCode.Equals(pin))
-                           ?? throw new JsonRpcException(3404, UIResources.UserNotFoundByPin);
+                           ?? throw new JsonRpcException(3404, string.Format(UIResources.UserNotFoundByPin, pin));
 
             return employee;
         }
@@ -602,7 +602,7 @@ namespace PosServer.Implementation.Handlers
         {
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
 
-            var document = _repositoryService.GetDocumentById(terminalEntity.Id, documentId) ?? throw new JsonRpcException(4406, UIResources.DocumentNotFoundById);
+            var document = _repositoryService.GetDocumentById(terminalEntity.Id, documentId) ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             return document;
         }
@@ -638,7 +638,7 @@ namespace PosServer.Implementation.Handlers
             var productsEntity = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException(7404, string.Format(UIResources.ProductsListNotFoundById, menuId));
 
             if (!productsEntity.IsEnabled)
-                throw new JsonRpcException(7405, UIResources.ProductsListAccessDenied);
+                throw new JsonRpcException(7405, string.Format(UIResources.ProductsListAccessDenied, productsEntity.Name));
 
             if (productTypes == null || productTypes.Count == 0)
                 return productsEntity;
@@ -656,7 +656,7 @@ namespace PosServer.Implementation.Handlers
             var menu = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException(7404, string.Format(UIResources.ProductsListNotFoundById, menuId));
 
             if (!menu.IsEnabled)
-                throw new JsonRpcException(7405, UIResources.ProductsListAccessDenied);
+                throw new JsonRpcException(7405, string.Format(UIResources.ProductsListAccessDenied, menu.Name));
 
             return productTypes == null || productTypes.Count <= 0 ? 
                 menu.Products.Where(product => product.Name.Contains(query, StringComparison.OrdinalIgnoreCase))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>() 
@@ -1155,7 +1155,7 @@ namespace PosServer.Implementation.Handlers
                     throw new JsonRpcException(3504, UIResources.PersonalSessionsNotFoundForControlInventory);
                 
                 if(posDocument.CreateDate.ToShortDateString() != DateTime.Now.ToShortDateString())
-                    throw new JsonRpcException(4606, UIResources.ControlInventoryIsOutOfDate);
+                    throw new JsonRpcException(4606, string.Format(UIResources.ControlInventoryIsOutOfDate, posDocument.CreateDate));
             }
 
             PosOrder order = null;
@@ -1434,7 +1434,7 @@ namespace PosServer.Implementation.Handlers
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
 
             var stopListEntity = _repositoryService.GetStopList(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateStopList()
-                ?? throw new JsonRpcException(8402, UIResources.StopListIsNull);
+                ?? throw new JsonRpcException(8402, string.Format(UIResources.StopListIsNull, terminalEntity.Id));
 
             return stopListEntity;
         }
@@ -1455,7 +1455,7 @@ namespace PosServer.Implementation.Handlers
                 var response = await _serverConnectionService.UpdateStopList<UpdateStopListRequest, UpdateStopListResponse>(request);
 
                 if(response == null)
-                    throw new JsonRpcException(8401, UIResources.StopListFailedUpdating);
+                    throw new JsonRpcException(8401, string.Format(UIResources.StopListFailedUpdating, terminalEntity.Id));
 
                 // Names and parents are filled from the menu for ordering. Products not found in
                 // the menu keep what the caller sent.

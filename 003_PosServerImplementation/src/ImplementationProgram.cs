@@ -90,17 +90,16 @@ public class ImplementationProgram : IImplementation
         }
         catch (Exception e)
         {
-            // If the failure happened before _log was resolved, this line throws instead, and the
-            // original exception is lost.
-            _log.Error(e);
+            // A failure before _log was resolved is not logged here; it still reaches the caller.
+            _log?.Error(e);
             throw;
         }
     }
 
     private void ChangeVersionInvoke(object sender, (string, Version) e)
     {
-        // Passes the handler's version change on to whoever subscribed to this module.
-        ChangeVersion.Invoke(sender, e);
+        // Passes the handler's version change on to whoever subscribed to this module, if anyone.
+        ChangeVersion?.Invoke(sender, e);
     }
 
     public void Dispose()

@@ -82,7 +82,9 @@ public class CatalogTests(ModuleFixture module)
             Assert.True((await terminal.CallAsync("closePersonalSession", new { employeeId = id })).GetBoolean());
             var shifts = await ShiftsAsync(id);
             Assert.Equal(2, shifts.Count);
-            Assert.Contains(shifts, s => s["body"]!["close_date"] != null);
+            var closed = shifts.Single(s => s!["body"]!["close_date"] != null)!["body"]!;
+            // The close time is local, as the open time is.
+            Assert.Equal(closed["open_date"]!.GetValue<DateTime>().Kind, closed["close_date"]!.GetValue<DateTime>().Kind);
             Assert.False((await terminal.CallAsync("personalSessionOpened", new { pin })).GetBoolean());
             Assert.Equal(3504, await ModuleFixture.ErrorCodeAsync(() => terminal.CallAsync("closePersonalSession", new { employeeId = id })));
 

@@ -152,6 +152,17 @@ public class DocumentTests(ModuleFixture module)
         Assert.Contains(labels, l => l.Contains(Name(Miso)));
         await ModuleFixture.Fails(4402, () => Send(terminal, document));
         Assert.Contains(Id(document), await Listed(terminal, "Send"));
+
+        // A line the server knows but the menu lacks is left for a reprint, and the lines after it still print.
+        var missing = new { product_id = Guid.NewGuid(), amount = 1m, name = "Нет в меню", isWeight = false, isNeedSend = true, isNeedPrint = true, type = "Dish" };
+        (await module.StandIn.PostAsJsonAsync("/admin/store/products", new { id = missing.product_id, ident = "D-404", missing.name, missing.type })).EnsureSuccessStatusCode();
+        var partly = await Selling(terminal, missing, Line(California, 1));
+        var printed = await PrintedBy(async () => partly = await Send(terminal, partly), 1);
+        (await module.StandIn.DeleteAsync($"/admin/store/products/{missing.product_id}")).EnsureSuccessStatusCode();
+        Assert.Equal("Send", Text(partly, "sendingStatus"));
+        Assert.Equal("IsNeeded", Text(partly, "printStatus"));
+        Assert.Equal([missing.product_id], ProductIds(partly, "notPrintedProducts"));
+        Assert.Contains(Name(California), Assert.Single(printed));
     }
 
     [Fact]

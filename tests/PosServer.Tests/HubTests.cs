@@ -3,6 +3,9 @@ using System.Net.Http.Json;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using PosServer.Data.Interfaces.Services;
+using PosServer.Implementation.Core;
+using PosServer.Implementation.Services;
 using Xunit;
 
 namespace PosServer.Tests;
@@ -186,6 +189,8 @@ public class HubTests(ModuleFixture module)
             Directory.CreateDirectory(repo);
             File.Move(staged, archive);
 
+            // Another instance ending, as at the end of a scope, leaves the module's downloads working.
+            new DownloadService(ServiceFactory.ResolveService<ILogService>()).Dispose();
             await module.PushAsync("OnUpdate", new { version = "9.9.9" });
 
             var files = await ModuleFixture.EventuallyAsync(() => Task.FromResult(Directory.Exists(extracted)

@@ -1,6 +1,13 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
+using PosServer.Data.DTO.Dictionaries.Orders.PosOrders;
+using PosServer.Data.DTO.Enums.PosEnums;
+using PosServer.Data.DTO.Repository;
+using PosServer.Data.Interfaces.Services;
+using PosServer.Implementation.Core;
+using PosServer.Implementation.Services;
 using Xunit;
 
 namespace PosServer.Tests;
@@ -92,6 +99,31 @@ public class MenuTests(ModuleFixture module)
         }
         Assert.Empty((await module.AdminAsync("/admin/stoplist")).Last()!["body"]!["stopped_products"]!.AsArray());
         Assert.DoesNotContain((await MenusAsync(terminal)).SelectMany(m => m.GetProperty("products").EnumerateArray()), p => p.GetProperty("isStopped").GetBoolean());
+    }
+
+    [Fact]
+    public void The_repository_deletes_and_finds_a_menu_an_order_and_a_stop_list_within_one_terminals_record()
+    {
+        var repository = (RepositoryService)ServiceFactory.ResolveService<IRepositoryService>();
+        Guid terminal = Guid.NewGuid(), other = Guid.NewGuid();
+        Menu NewMenu() => new() { Id = Guid.NewGuid(), ExternalId = 1, Name = "Меню", IsDefault = true, IsEnabled = true, Products = [], Groups = [] };
+        var (kept, deleted) = (NewMenu(), NewMenu());
+        repository.AddOrUpdateMenu(terminal, [kept, deleted]);
+        Assert.True(repository.ContainsMenu(terminal, deleted.Id));
+        repository.DeleteMenuById(terminal, deleted.Id);
+        Assert.False(repository.ContainsMenu(terminal, deleted.Id));
+        Assert.True(repository.ContainsMenu(terminal, kept.Id));
+
+        var order = new PosOrder { Id = Guid.NewGuid(), OrderStatus = OrderStatus.Available, ExternalId = 1, CreatedAt = DateTime.Now, CollectBefore = DateTime.Now, Items = [] };
+        repository.AddOrUpdateOrder(terminal, order);
+        repository.DeleteOrderById(terminal, order.Id);
+        Assert.Null(repository.GetOrderById(terminal, order.Id));
+
+        foreach (var id in new[] { terminal, other })
+            repository.AddOrUpdateStoppedProducts(id, new StopListEntity { LastUpdate = DateTime.Now, Entities = [], Status = SendingStatus.NotSend });
+        repository.DeleteStopList(terminal);
+        Assert.False(repository.ContainsStopList(terminal));
+        Assert.True(repository.ContainsStopList(other));
     }
 
     private async Task SetEnabledAsync(JsonObject list, bool enabled)

@@ -1,3 +1,5 @@
+using System.Net.WebSockets;
+using PosServer.Implementation.Handlers;
 using Xunit;
 
 namespace PosServer.Tests;
@@ -42,5 +44,11 @@ public class RegistrationTests(ModuleFixture module)
         await authorized.SendAsync(new { jsonrpc = "2.0", id = Guid.NewGuid(), result = true });
         Assert.True((await authorized.CallAsync("ping")).GetBoolean());
         Assert.Equal(ModuleFixture.TerminalId, (await authorized.CallAsync("terminal")).GetProperty("id").GetGuid());
+
+        // A connection that has closed is no longer among the module's connections.
+        await (await module.AuthorizedAsync()).DisposeAsync();
+        var connections = await ModuleFixture.EventuallyAsync(() => Task.FromResult(WebsocketHandler.ExternalConnections.Values.ToList()),
+            c => c.All(x => x.WebSocket.State == WebSocketState.Open), 10);
+        Assert.All(connections, c => Assert.Equal(WebSocketState.Open, c.WebSocket.State));
     }
 }

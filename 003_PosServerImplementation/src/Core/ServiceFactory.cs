@@ -73,9 +73,10 @@ namespace PosServer.Implementation.Core
             // Start each hosted service in the background
             foreach (var service in serviceProvider.GetServices<IHostedService>())
             {
-                // Each StartAsync runs on the thread pool and its task is dropped, so an exception
-                // from a start is never observed here and start order is not fixed.
-                Task.Run(() => service.StartAsync(token), token);
+                // Each StartAsync runs on the thread pool and is not awaited, so start order is not
+                // fixed; an exception from a start is logged.
+                Task.Run(() => service.StartAsync(token), token).ContinueWith(start =>
+                    serviceProvider.GetService<ILogService>()?.Error(start.Exception), TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 

@@ -830,7 +830,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.ClosePersonalSession(Guid)"/>
         public async Task<bool> ClosePersonalSession(Guid employeeId)
         {
-            var closedDate = DateTime.UtcNow;
+            var closedDate = DateTime.Now;
 
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
 

@@ -62,9 +62,9 @@ namespace PosServer.Implementation.Handlers
         /// <param name="webSocket"></param>
         public async Task HandleWebSocketConnection(WebSocket webSocket)
         {
+            var connectionId = Guid.NewGuid();
             try
             {
-                var connectionId = Guid.NewGuid();
                 var buffer = new byte[1024 * 4];
                 var isNeedDisconnect = false;
 
@@ -138,6 +138,11 @@ namespace PosServer.Implementation.Handlers
                 if (webSocket.State == WebSocketState.Open)
                     await webSocket.CloseAsync(WebSocketCloseStatus.InternalServerError, "Error occurred",
                         CancellationToken.None);
+            }
+            finally
+            {
+                // A connection that has ended is no longer one to send to.
+                ExternalConnections.TryRemove(connectionId, out _);
             }
         }
 

@@ -92,9 +92,11 @@ namespace PosServer.Implementation.Helpers
         {
             foreach (var product in posDocument.Products)
             {
-                // Each product is printed on its own label; a false result leaves the product in
-                // the list for a later reprint.
-                var result = PrintDocumentPosition(printableLabel, product, kitchenInfo);
+                // Each product is printed on its own label; a false result, or a product missing
+                // from the menu, leaves the product in the list for a later reprint.
+                bool result;
+                try { result = PrintDocumentPosition(printableLabel, product, kitchenInfo); }
+                catch (JsonRpcException ex) { _log.Error(ex.Message); result = false; }
                 if (!result) posDocument.NotPrintedProducts.Add(product);
             }
             // Status is set only after every product has been tried, so one failed label never
@@ -112,7 +114,9 @@ namespace PosServer.Implementation.Helpers
             List<PosDocumentProduct> notPrintedProducts = new();
             foreach (var product in products)
             {
-                var result = PrintDocumentPosition(printableLabel, product, kitchenInfo);
+                bool result;
+                try { result = PrintDocumentPosition(printableLabel, product, kitchenInfo); }
+                catch (JsonRpcException ex) { _log.Error(ex.Message); result = false; }
                 if (!result) notPrintedProducts.Add(product);
             }
             return notPrintedProducts;

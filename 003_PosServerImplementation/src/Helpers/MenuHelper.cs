@@ -22,17 +22,17 @@ namespace PosServer.Implementation.Helpers
         {
             var terminal = _repositoryService.GetTerminal();
             var menu = _repositoryService.GetAllMenu(terminal.Id);
-            // Error 7407 is raised when there is no menu, when it is empty, or when every list is
-            // enabled and has no products.
-            if (menu?.Entities == null || menu.Entities.Count == 0 || menu.Entities.All(pl => pl.IsEnabled && pl.Products.Count == 0))
+            // Error 7407 is raised when there is no menu, when it is empty, or when no list is
+            // both enabled and holding products.
+            if (menu?.Entities == null || menu.Entities.Count == 0 || menu.Entities.All(pl => !pl.IsEnabled || pl.Products.Count == 0))
             {
                 throw new JsonRpcException(7407, UIResources.ProductsListsNotAvailable);
             }
             Product product = null;
-            foreach (var pl in menu.Entities)
+            foreach (var pl in menu.Entities.Where(pl => pl.IsEnabled))
             {
-                // Lists are searched in order and the first match wins, so if an id repeats, the
-                // earliest list decides.
+                // Enabled lists are searched in order and the first match wins, so if an id
+                // repeats, the earliest list decides.
                 product = pl.Products.FirstOrDefault(i => i.Id.Equals(id));
                 if (product != null) break;
             }

@@ -140,7 +140,7 @@ namespace PosServer.Implementation.Helpers
             catch (Exception ex)
             {
                 var responseContentString = await responseMessage.Content.ReadAsStringAsync();
-                return new ErrorResponseException($"Response message for {nameof(TResult)}: status code = {responseMessage.StatusCode}, reason = \"{responseMessage.ReasonPhrase}\", responseContent = \"{responseContentString}\", exceptionMessage = \"{ex.Message}\". Error while deserialize response content.");
+                return new ErrorResponseException($"Response message for {typeof(TResult).Name}: status code = {responseMessage.StatusCode}, reason = \"{responseMessage.ReasonPhrase}\", responseContent = \"{responseContentString}\", exceptionMessage = \"{ex.Message}\". Error while deserialize response content.");
             }
         }
     }

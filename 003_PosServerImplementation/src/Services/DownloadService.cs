@@ -279,8 +279,9 @@ namespace PosServer.Implementation.Services
                     LastModified = lastModified
                 };
             }
-            catch
+            catch (Exception ex)
             {
+                _log.Error($"Error reading file info \"{fileUrl}\": {ex.Message}");
                 return null;
             }
         }
@@ -329,9 +330,8 @@ namespace PosServer.Implementation.Services
 
         public void Dispose()
         {
-            // The client is static, so disposing any one instance breaks downloads for every other
-            // instance.
-            _httpClient?.Dispose();
+            // The client is static and shared by every instance, so it lives for the process and
+            // is not disposed with one instance.
             GC.SuppressFinalize(this);
         }
 

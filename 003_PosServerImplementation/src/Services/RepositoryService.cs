@@ -213,10 +213,13 @@ public class RepositoryService : IRepositoryService
 
     public void DeleteMenuById(Guid terminalId, Guid menuId)
     {
-        _menuCache.Remove(menuId);
+        // Menus are stored as one list per terminal, so the menu is removed from that list.
+        var menuEntity = _menuCache.GetById(terminalId);
+        if (menuEntity?.Entities != null && menuEntity.Entities.RemoveAll(menu => menu.Id.Equals(menuId)) > 0)
+            _menuCache.AddOrUpdate(terminalId, menuEntity);
     }
 
-    public bool ContainsMenu(Guid terminalId, Guid menuId) => _menuCache.Contains(menuId);
+    public bool ContainsMenu(Guid terminalId, Guid menuId) => GetMenuById(terminalId, menuId) != null;
 
     #endregion
 
@@ -488,6 +491,7 @@ public class RepositoryService : IRepositoryService
     {
         var ordersList = _ordersCache.GetById(terminalId) ?? new EntityData<PosOrder> { LastUpdate = DateTime.Now, Entities = [] };
         ordersList.Entities.RemoveAll(o => o.Id.Equals(orderId));
+        _ordersCache.AddOrUpdate(terminalId, ordersList);
     }
     public void DeleteOrders(Guid terminalId)
     {
@@ -577,7 +581,7 @@ public class RepositoryService : IRepositoryService
 
     public void DeleteStopList(Guid terminalId)
     {
-        _stopListCache.RemoveAll();
+        _stopListCache.Remove(terminalId);
     }
 
     public StopListEntity GetStopList(Guid terminalId)

@@ -698,9 +698,10 @@ namespace PosServer.Implementation.Test
 
     /// <summary>
     /// Folders and products use the same ProductListItem type. Children go in Records1 or Records2,
-    /// and Sort orders the siblings.
+    /// and Sort orders the siblings. A folder that lists items declared below it is built on each
+    /// read, since static fields are initialised in the order they are written.
     /// </summary>
-    private static readonly ProductListItem _productListItem_folder1 = new() 
+    private static ProductListItem _productListItem_folder1 => new() 
     {
       Id = new Guid("0A4A3D59-255A-4C4D-A888-E550F2DFE72C"),
       Name = "Новая папочка",
@@ -709,7 +710,7 @@ namespace PosServer.Implementation.Test
       Sort = 2,
       Records1 = [_productListItem_product1, _productListItem_product2]
     };
-    private static readonly ProductListItem _productListItem_folder2 = new() 
+    private static ProductListItem _productListItem_folder2 => new() 
     {
       Id = new Guid("4639538F-DC06-4DE6-BF09-DAF6A8E83130"),
       Name = "Товары2",
@@ -718,7 +719,7 @@ namespace PosServer.Implementation.Test
       Sort = 2,
       Records2 = [_productListItem_product21, _productListItem_product22]
     };
-    private static readonly ProductListItem _productListItem_folder3 = new() 
+    private static ProductListItem _productListItem_folder3 => new() 
     {
       Id = new Guid("7A2B8109-22E1-4A73-8FF7-DD9D2F2D7368"),
       Name = "Товары3",
@@ -728,7 +729,7 @@ namespace PosServer.Implementation.Test
       Records1 = [_productListItem_product3, _productListItem_product4],
       Records2 = []
     };
-    private static readonly ProductListItem _productListItem_folder4 = new() 
+    private static ProductListItem _productListItem_folder4 => new() 
     {
       Id = new Guid("9507467A-F084-4A9A-9974-2AD57936C15F"),
       Name = "Товары5",
@@ -823,7 +824,7 @@ namespace PosServer.Implementation.Test
     /// Records1 holds the prepared-product entries, and _productListItem_folder15_Goods uses
     /// Records2 for goods. Which list a child sits in follows its kind.
     /// </summary>
-    private static readonly ProductListItem _productListItem_folder14_Prepared = new() 
+    private static ProductListItem _productListItem_folder14_Prepared => new() 
     {
       Id = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC811"),
       Name = "Сырки",
@@ -833,7 +834,7 @@ namespace PosServer.Implementation.Test
       Records1 = [_productListItem_product23, _productListItem_product24,
         _productListItem_product25, _productListItem_product26]
     };
-    private static readonly ProductListItem _productListItem_folder15_Goods = new() 
+    private static ProductListItem _productListItem_folder15_Goods => new() 
     {
       Id = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC822"),
       Name = "Banki",
@@ -843,7 +844,7 @@ namespace PosServer.Implementation.Test
       Records2 = [_productListItem_product27, _productListItem_product28,
         _productListItem_product29, _productListItem_product30]
     };
-    private static readonly ProductListItem _productListItem_folder16_Images = new() 
+    private static ProductListItem _productListItem_folder16_Images => new() 
     {
       Id = new Guid("88C9EE4A-B04F-11E4-B763-10BF48CDC833"),
       Name = "Images",
@@ -1702,9 +1703,9 @@ namespace PosServer.Implementation.Test
     {
       Data = new()
       {
-        PageSize = 1,
+        PageSize = 35,
         AllPageCount = 1,
-        AllRecordsCount = 1,
+        AllRecordsCount = 35,
         CurrentPageNumber = 1,
         Records =
         [
@@ -1883,8 +1884,8 @@ namespace PosServer.Implementation.Test
       PrintSeparate = false,
       Sum = 175.0f,
       Discount = 0.0f,
-      Cost = 195.0f,
-      Price = 195.0f,
+      Cost = 175.0f,
+      Price = 175.0f,
       Images = null,
       ParentId = null,
       Code = null,
@@ -1914,8 +1915,8 @@ namespace PosServer.Implementation.Test
       PrintSeparate = false,
       Sum = 195.0f,
       Discount = 0.0f,
-      Cost = 175.0f,
-      Price = 175.0f,
+      Cost = 195.0f,
+      Price = 195.0f,
       Images = null,
       ParentId = null,
       Code = null,

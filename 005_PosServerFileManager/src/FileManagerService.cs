@@ -27,7 +27,7 @@ public class FileManagerService : IFileManagerService, IDisposable
                 {
                     foreach (var name in directoryFiles)
                     {
-                        var entry = archive.CreateEntry(directoryName + @"\" + Path.GetFileName(name));
+                        var entry = archive.CreateEntry(directoryName + "/" + Path.GetFileName(name));
                         using (var entryStream = entry.Open())
                         {
                             using (var originalFileStream = new FileStream(name, FileMode.Open))

@@ -185,9 +185,9 @@ namespace PosServer.Localization {
         /// <summary>
         ///   Looks up a localized string similar to Терминал уже зарегистрирован.
         /// </summary>
-        public static string TerminaAlreadyRegistred {
+        public static string TerminalAlreadyRegistred {
             get {
-                return ResourceManager.GetString("TerminaAlreadyRegistred", resourceCulture);
+                return ResourceManager.GetString("TerminalAlreadyRegistred", resourceCulture);
             }
         }
         

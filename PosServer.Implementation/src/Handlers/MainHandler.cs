@@ -86,7 +86,7 @@ namespace PosServer.Implementation.Handlers
 
             // A terminal can be registered only once. Later calls must use Authorization.
             if (terminalEntity != null) 
-                throw new JsonRpcException(1423, UIResources.TerminaAlreadyRegistred);
+                throw new JsonRpcException(1423, UIResources.TerminalAlreadyRegistred);
 
             var kitchenByIdResponse = await _serverConnectionService.GetSettings<Guid, KitchenByIdResponse>(registrationRequest.TerminalId);
 

@@ -599,9 +599,9 @@ namespace PosServer.Localization.Properties {
         /// <summary>
         ///   Looks up a localized string similar to Терминал уже зарегистрирован.
         /// </summary>
-        public static string TerminaAlreadyRegistred {
+        public static string TerminalAlreadyRegistred {
             get {
-                return ResourceManager.GetString("TerminaAlreadyRegistred", resourceCulture);
+                return ResourceManager.GetString("TerminalAlreadyRegistred", resourceCulture);
             }
         }
         

@@ -86,14 +86,14 @@ namespace PosServer.Implementation.Handlers
 
             // A terminal can be registered only once. Later calls must use Authorization.
             if (terminalEntity != null) 
-                throw new JsonRpcException(1423, UIResources.TerminalAlreadyRegistred);
+                throw new JsonRpcException((int)RpcErrorCode.TerminalAlreadyRegistred, UIResources.TerminalAlreadyRegistred);
 
             var kitchenByIdResponse = await _serverConnectionService.GetSettings<Guid, KitchenByIdResponse>(registrationRequest.TerminalId);
 
             // The terminal id must resolve to a kitchen with a positive id on the server before
             // anything is stored.
             if(kitchenByIdResponse == null || kitchenByIdResponse.Data == null || kitchenByIdResponse.Data.Id <= 0)
-                throw new JsonRpcException(1404, string.Format(UIResources.TerminalByIdNotFound, registrationRequest.TerminalId));
+                throw new JsonRpcException((int)RpcErrorCode.TerminalNotFound, string.Format(UIResources.TerminalByIdNotFound, registrationRequest.TerminalId));
 
             // Uses the highest version the server lists, or "Unknown" when the list is empty or
             // unavailable.
@@ -117,7 +117,7 @@ namespace PosServer.Implementation.Handlers
 
             // The stored copy is read back and returned, so the caller sees what the repository
             // actually kept.
-            terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(10404, string.Format(UIResources.DataNotFoundByTerminalId, registrationRequest.TerminalId));
+            terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.DataNotFoundOrNull, string.Format(UIResources.DataNotFoundByTerminalId, registrationRequest.TerminalId));
 
             return terminalEntity;
         }
@@ -125,7 +125,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.Authorization"/>
         public async Task<TerminalEntity> Authorization(UiAuthorizationRequest authorizationRequest)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var kitchenByIdResponse = await _serverConnectionService.GetSettings<Guid, KitchenByIdResponse>(terminalEntity.Id);
 
@@ -136,7 +136,7 @@ namespace PosServer.Implementation.Handlers
 
             _repositoryService.AddOrUpdateTerminal(terminalEntity.Id, terminalEntity);
 
-            terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(10404, UIResources.DataNotFoundByTerminal);
+            terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.DataNotFoundOrNull, UIResources.DataNotFoundByTerminal);
 
             return terminalEntity;
         }
@@ -145,14 +145,14 @@ namespace PosServer.Implementation.Handlers
         public async Task<bool> Ping()
         {
             if (_repositoryService.GetTerminal() == null)
-                throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+                throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
             return true;
         }
 
         /// <inheritdoc cref="IMainHandler.GetTerminal"/>
         public async Task<TerminalEntity> GetTerminal()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             return terminalEntity;
         }
@@ -160,7 +160,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.SynchronizationInfo"/>
         public async Task<List<Catalog>> SynchronizationInfo()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             return terminalEntity.SyncCatalogs;
         }
@@ -448,15 +448,15 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.ConfirmNotification"/>
         public async Task<bool> ConfirmNotification(Guid notificationId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var notificationInfo = _repositoryService.GetNotificationById(terminalEntity.Id, notificationId)
-                ?? throw new JsonRpcException(13404, string.Format(UIResources.NotificationNotFoundOrNullById, notificationId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.NotificationNotFoundOrNull, string.Format(UIResources.NotificationNotFoundOrNullById, notificationId));
 
             // A notification can be confirmed only once. A second confirmation is reported as an
             // error, not ignored.
             if (notificationInfo.SendingStatus == SendingStatus.Send)
-                throw new JsonRpcException(13405, string.Format(UIResources.NotificationAlreadyConfirmedById, notificationId));
+                throw new JsonRpcException((int)RpcErrorCode.NotificationAlreadyConfirmed, string.Format(UIResources.NotificationAlreadyConfirmedById, notificationId));
 
             notificationInfo.SendingStatus = SendingStatus.Send;
 
@@ -468,12 +468,12 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetOrders"/>
         public async Task<EntityData<PosOrder>> GetOrders(List<OrderStatus> ordersStatuses = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var entity = _repositoryService.GetOrders(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateOrders();
 
             if (entity?.Entities == null || entity.Entities.Count == 0)
-                throw new JsonRpcException(5407, UIResources.OrderListIsEmptyOrNullFromServer);
+                throw new JsonRpcException((int)RpcErrorCode.OrderListIsEmptyOrNull, UIResources.OrderListIsEmptyOrNullFromServer);
 
             // A null or empty status list returns orders in all statuses.
             entity.Entities = ordersStatuses != null && ordersStatuses.Count > 0 ? entity.Entities.Where(order => ordersStatuses.Contains(order.OrderStatus))?.ToList() ?? new List<PosOrder>() : entity.Entities;
@@ -514,9 +514,9 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetOrderById"/>
         public async Task<PosOrder> GetOrderById(Guid orderId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException(5406, UIResources.OrderIsNull);
+            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException((int)RpcErrorCode.OrderIsNull, UIResources.OrderIsNull);
 
             return order;
         }
@@ -524,13 +524,13 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.ChangeOrderStatus"/>
         public async Task<PosOrder> ChangeOrderStatus(Guid orderId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException(5404, string.Format(UIResources.OrderNotFoundById, orderId));
+            var order = _repositoryService.GetOrderById(terminalEntity.Id, orderId) ?? await _dictionariesUpdateService.GetOrderById(orderId) ?? throw new JsonRpcException((int)RpcErrorCode.OrderNotFound, string.Format(UIResources.OrderNotFoundById, orderId));
 
             // Only Available orders can be cancelled. Orders already in work cannot.
             if (order.OrderStatus != OrderStatus.Available)
-                throw new JsonRpcException(11403, string.Format(UIResources.OrderChangeProhibitedOperationByAvailableStatus, order.Id, OrderStatus.Available));
+                throw new JsonRpcException((int)RpcErrorCode.ProhibitedOperation, string.Format(UIResources.OrderChangeProhibitedOperationByAvailableStatus, order.Id, OrderStatus.Available));
 
             order.OrderStatus = OrderStatus.Cancelled;
 
@@ -542,10 +542,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetEmployees"/>
         public async Task<EntityData<Employee>> GetEmployees()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var employees = _repositoryService.GetEmployees(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateEmployees()
-                ?? throw new JsonRpcException(3406, UIResources.UsersListEmptyOrNull);
+                ?? throw new JsonRpcException((int)RpcErrorCode.UsersListEmptyOrNull, UIResources.UsersListEmptyOrNull);
 
             return employees;
         }
@@ -553,15 +553,15 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetEmployeeByPin"/>
         public async Task<Employee> GetEmployeeByPin(string pin)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var employeeEntity = _repositoryService.GetEmployees(terminalEntity.Id);
 
             if (employeeEntity?.Entities == null || employeeEntity.Entities.Count == 0)
-                throw new JsonRpcException(3406, UIResources.UsersListEmptyOrNull);
+                throw new JsonRpcException((int)RpcErrorCode.UsersListEmptyOrNull, UIResources.UsersListEmptyOrNull);
 
             var employee = employeeEntity.Entities.FirstOrDefault(emp => !string.IsNullOrEmpty(emp.PinCode) && emp.PinCode.Equals(pin))
-                           ?? throw new JsonRpcException(3404, string.Format(UIResources.UserNotFoundByPin, pin));
+                           ?? throw new JsonRpcException((int)RpcErrorCode.UserNotFound, string.Format(UIResources.UserNotFoundByPin, pin));
 
             return employee;
         }
@@ -569,10 +569,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetDocumentTypes"/>
         public async Task<EntityData<DocumentType>> GetDocumentTypes()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var documentTypes = _repositoryService.GetDocumentTypes(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateDocumentTypes()
-                ?? throw new JsonRpcException(9404, UIResources.DocumentTypesListIsNullOrEmptyFromServer);
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentTypesListIsNullOrEmpty, UIResources.DocumentTypesListIsNullOrEmptyFromServer);
 
             return documentTypes;
         }
@@ -580,7 +580,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetDocuments"/>
         public async Task<EntityData<PosDocument>> GetDocuments(List<SendingStatus> statuses = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var documentEntity = _repositoryService.GetDocuments(terminalEntity.Id);
 
@@ -600,9 +600,9 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetDocumentById"/>
         public async Task<PosDocument> GetDocumentById(Guid documentId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var document = _repositoryService.GetDocumentById(terminalEntity.Id, documentId) ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
+            var document = _repositoryService.GetDocumentById(terminalEntity.Id, documentId) ?? throw new JsonRpcException((int)RpcErrorCode.DocumentIsNull, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             return document;
         }
@@ -610,16 +610,16 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetAllMenu"/>
         public async Task<EntityData<Data.DTO.Dictionaries.Menu.PosMenu.Menu>> GetAllMenu(List<ProductType> productTypes = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var productsEntity = _repositoryService.GetAllMenu(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateMenu()
 
-                ?? throw new JsonRpcException(7407, UIResources.ProductsListEmptyOrNull);
+                ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.ProductsListEmptyOrNull);
 
             productsEntity.Entities = productsEntity.Entities.Where(me => me.IsEnabled)?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Menu>();
 
             if (productsEntity.Entities.Count == 0)
-                throw new JsonRpcException(7405, UIResources.ProductsListsNotAvailable);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, UIResources.ProductsListsNotAvailable);
 
             if (productTypes == null || productTypes.Count == 0)
                 return productsEntity;
@@ -633,12 +633,12 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetMenuById"/>
         public async Task<Data.DTO.Dictionaries.Menu.PosMenu.Menu> GetMenuById(Guid menuId, List<ProductType> productTypes = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var productsEntity = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException(7404, string.Format(UIResources.ProductsListNotFoundById, menuId));
+            var productsEntity = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListNotFound, string.Format(UIResources.ProductsListNotFoundById, menuId));
 
             if (!productsEntity.IsEnabled)
-                throw new JsonRpcException(7405, string.Format(UIResources.ProductsListAccessDenied, productsEntity.Name));
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, string.Format(UIResources.ProductsListAccessDenied, productsEntity.Name));
 
             if (productTypes == null || productTypes.Count == 0)
                 return productsEntity;
@@ -651,12 +651,12 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.SearchPositions"/>
         public async Task<List<Data.DTO.Dictionaries.Menu.PosMenu.Product>> SearchPositions(Guid menuId, string query, List<ProductType> productTypes = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var menu = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException(7404, string.Format(UIResources.ProductsListNotFoundById, menuId));
+            var menu = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListNotFound, string.Format(UIResources.ProductsListNotFoundById, menuId));
 
             if (!menu.IsEnabled)
-                throw new JsonRpcException(7405, string.Format(UIResources.ProductsListAccessDenied, menu.Name));
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, string.Format(UIResources.ProductsListAccessDenied, menu.Name));
 
             return productTypes == null || productTypes.Count <= 0 ? 
                 menu.Products.Where(product => product.Name.Contains(query, StringComparison.OrdinalIgnoreCase))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>() 
@@ -666,10 +666,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetLabels"/>
         public async Task<EntityData<PrintableLabel>> GetLabels()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var labels = _repositoryService.GetPrintableLabels(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateLabels()
-                ?? throw new JsonRpcException(6407, UIResources.LabelsListEmptyOrNull);
+                ?? throw new JsonRpcException((int)RpcErrorCode.LabelsListEmptyOrNull, UIResources.LabelsListEmptyOrNull);
 
             return labels;
         }
@@ -677,16 +677,16 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.SetPprintTemplate"/>
         public async Task<bool> SetPprintTemplate(int id, string name)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var labels = _repositoryService.GetPrintableLabels(terminalEntity.Id);
 
             if(labels == null || labels.Entities == null || labels.Entities.Count == 0)
-                throw new JsonRpcException(6404, UIResources.LabelsNotFound);
+                throw new JsonRpcException((int)RpcErrorCode.LabelsNotFound, UIResources.LabelsNotFound);
 
             // The template matches on either id or name, and the first label satisfying either
             // wins.
-            var label = labels.Entities.FirstOrDefault(label => label.Id.Equals(id) || label.Name.Equals(name)) ?? throw new JsonRpcException(6504, string.Format(UIResources.PrintTemplateNotFoundByNameAndId, name, id));
+            var label = labels.Entities.FirstOrDefault(label => label.Id.Equals(id) || label.Name.Equals(name)) ?? throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotFound, string.Format(UIResources.PrintTemplateNotFoundByNameAndId, name, id));
 
             terminalEntity.TemplateLabel = label;
 
@@ -698,7 +698,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetNotifications"/>
         public async Task<EntityData<NotificationInfo>> GetNotifications(List<NotificationType> notificationTypes = null)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var entity = _repositoryService.GetNotifications(terminalEntity.Id);
 
@@ -715,10 +715,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetKitchens"/>
         public async Task<EntityData<Kitchen>> GetKitchens()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var kitchens = _repositoryService.GetKitchens(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateKitchens()
-                ?? throw new JsonRpcException(2407, UIResources.KitchensListEmptyOrNull);
+                ?? throw new JsonRpcException((int)RpcErrorCode.KitchensListEmptyOrNull, UIResources.KitchensListEmptyOrNull);
 
 
             return kitchens;
@@ -727,10 +727,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetWarehouses"/>
         public async Task<EntityData<Warehouse>> GetWarehouses()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var warehouses = _repositoryService.GetWarehouses(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateWarehouses()
-                ?? throw new JsonRpcException(14405, UIResources.WarehousesListEmptyOrNull);
+                ?? throw new JsonRpcException((int)RpcErrorCode.WarehousesListEmptyOrNull, UIResources.WarehousesListEmptyOrNull);
 
             return warehouses;
         }
@@ -738,15 +738,15 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.PersonalSessionOpened"/>
         public async Task<bool> PersonalSessionOpened(string pin)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var employeeEntity = _repositoryService.GetEmployees(terminalEntity.Id);
 
             if (employeeEntity?.Entities == null || employeeEntity.Entities.Count == 0)
-                throw new JsonRpcException(3406, UIResources.UsersListEmptyOrNull);
+                throw new JsonRpcException((int)RpcErrorCode.UsersListEmptyOrNull, UIResources.UsersListEmptyOrNull);
 
             var employee = employeeEntity.Entities.FirstOrDefault(emp => !string.IsNullOrEmpty(emp.PinCode) && emp.PinCode.Equals(pin))
-                           ?? throw new JsonRpcException(3404, string.Format(UIResources.UserNotFoundByPin, pin));
+                           ?? throw new JsonRpcException((int)RpcErrorCode.UserNotFound, string.Format(UIResources.UserNotFoundByPin, pin));
 
             var personalSession = _repositoryService.GetPersonalSessionByEmployeeId(employee.Id);
 
@@ -756,7 +756,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.OpenPersonalSession"/>
         public async Task<Employee> OpenPersonalSession(string pin)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var employeesResponse = await _serverConnectionService.GetUsers<EmployeesResponse>();
 
@@ -769,10 +769,10 @@ namespace PosServer.Implementation.Handlers
                 var employees = _repositoryService.GetEmployees(terminalEntity.Id);            
 
                 if (employees?.Entities == null || employees.Entities.Count == 0)
-                    throw new JsonRpcException(3406, UIResources.UsersListEmptyOrNull);
+                    throw new JsonRpcException((int)RpcErrorCode.UsersListEmptyOrNull, UIResources.UsersListEmptyOrNull);
 
                 if (!employees.Entities.Any(emp => !string.IsNullOrEmpty(emp.PinCode) && emp.PinCode.Equals(pin)))
-                    throw new JsonRpcException(3404, string.Format(UIResources.UserNotFoundByPin, pin));
+                    throw new JsonRpcException((int)RpcErrorCode.UserNotFound, string.Format(UIResources.UserNotFoundByPin, pin));
 
                 employee = employees.Entities.First(emp => !string.IsNullOrEmpty(emp.PinCode) && emp.PinCode.Equals(pin));
 
@@ -783,7 +783,7 @@ namespace PosServer.Implementation.Handlers
                 _repositoryService.AddOrUpdateEmployees(terminalEntity.Id, employeesResponse.Data.Records);
             }
             else
-                throw new JsonRpcException(3404, string.Format(UIResources.UserNotFoundByPin, pin));
+                throw new JsonRpcException((int)RpcErrorCode.UserNotFound, string.Format(UIResources.UserNotFoundByPin, pin));
 
             // An employee with an existing session record is returned as is, and no new shift is
             // opened on the server.
@@ -797,12 +797,12 @@ namespace PosServer.Implementation.Handlers
             var response = await _serverConnectionService.CreateOrUpdatePersonalShift<UpdatePersonalShiftRequest, UpdatePersonalShiftResponse>(employee.Id, request);
 
             if (response == null || response.Data == null || response.Data.Id == null || response.Data.Id == Guid.Empty)
-                throw new JsonRpcException(3601, UIResources.PersonalSessionErrorOpen);
+                throw new JsonRpcException((int)RpcErrorCode.ErrorOpenPersonalSession, UIResources.PersonalSessionErrorOpen);
 
             var session = new PersonalSessionInfo() { SessionId = response.Data.Id, OpenAt = openDate, EmployeeId = employee.Id, Status = SendingStatus.NotSend, CloseAt = null };
 
             if (session.SessionId == null)
-                throw new JsonRpcException(3601, UIResources.PersonalSessionErrorOpen);
+                throw new JsonRpcException((int)RpcErrorCode.ErrorOpenPersonalSession, UIResources.PersonalSessionErrorOpen);
 
             var personalSessionEntity = _repositoryService.GetPersonalSessionByEmployeeId(employee.Id) ?? new();
 
@@ -821,7 +821,7 @@ namespace PosServer.Implementation.Handlers
             if(personalSessionEntity == null || personalSessionEntity.CurrentSession == null || personalSessionEntity.CurrentSession.SessionId == null || !personalSessionEntity.CurrentSession.SessionId.Value.Equals(session.SessionId))
             {
                 _repositoryService.DeleteAllPersonalSessionsByEmployeeId(employee.Id);
-                throw new JsonRpcException(3504, string.Format(UIResources.PersonalSessionNotFoundByPin, pin));
+                throw new JsonRpcException((int)RpcErrorCode.PersonalSessionNotFound, string.Format(UIResources.PersonalSessionNotFoundByPin, pin));
             }
 
             return employee;
@@ -832,12 +832,12 @@ namespace PosServer.Implementation.Handlers
         {
             var closedDate = DateTime.Now;
 
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var personalSessionEntity = _repositoryService.GetPersonalSessionByEmployeeId(employeeId);
 
             if (personalSessionEntity == null || personalSessionEntity.CurrentSession == null || personalSessionEntity.CurrentSession.SessionId == null || personalSessionEntity.CurrentSession.SessionId == Guid.Empty)
-                throw new JsonRpcException(3504, string.Format(UIResources.PersonalSessionNotFoundById, employeeId));
+                throw new JsonRpcException((int)RpcErrorCode.PersonalSessionNotFound, string.Format(UIResources.PersonalSessionNotFoundById, employeeId));
 
             try
             {
@@ -856,7 +856,7 @@ namespace PosServer.Implementation.Handlers
                 if (personalSessionEntity.CurrentSession.OpenAt.ToShortDateString().Equals(DateTime.Now.ToShortDateString())
                     && hasControlInventory && menuEntity?.Entities != null && menuEntity.Entities.Count > 0
                     && menuEntity.Entities.Any(menu => menu.IsEnabled))
-                    throw new JsonRpcException(4604, UIResources.ControlInventoryNotFound);
+                    throw new JsonRpcException((int)RpcErrorCode.ControlInventoryNotFound, UIResources.ControlInventoryNotFound);
 
                 var request = new UpdatePersonalShiftRequest() { OpenDate = personalSessionEntity.CurrentSession.OpenAt, CloseDate = closedDate };
 
@@ -880,30 +880,30 @@ namespace PosServer.Implementation.Handlers
 
                 _repositoryService.AddOrUpdatePersonalSession(employeeId, personalSessionEntity);
 
-                throw new JsonRpcException(503, UIResources.PersonalSessionErrorSending);
+                throw new JsonRpcException((int)RpcErrorCode.ServerUnavailable, UIResources.PersonalSessionErrorSending);
             }
         }
 
         /// <inheritdoc cref="IMainHandler.CreateControlInventory()"/>
         public async Task<PosDocument> CreateControlInventory()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var documentTypeEntity = _repositoryService.GetDocumentTypes(terminalEntity.Id);
 
             if (documentTypeEntity == null || documentTypeEntity.Entities == null || documentTypeEntity.Entities.Count == 0)
-                throw new JsonRpcException(10404, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
+                throw new JsonRpcException((int)RpcErrorCode.DataNotFoundOrNull, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
 
             var documentType = documentTypeEntity.Entities.FirstOrDefault(dt => dt.IsEnabled && dt.DocumentPurpose == DocumentPurpose.ShipmentFromStorage)
-                ?? throw new JsonRpcException(9504, string.Format(UIResources.DocumentTypeNotFoundByPurpose, DocumentPurpose.ShipmentFromStorage));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentTypeNotFoundOrNull, string.Format(UIResources.DocumentTypeNotFoundByPurpose, DocumentPurpose.ShipmentFromStorage));
 
             var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id);
 
             if (menuEntity == null || menuEntity.Entities == null || menuEntity.Entities.Count == 0)
-                throw new JsonRpcException(7804, UIResources.ProductsListsNotFoundByRepository);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListsNotFound, UIResources.ProductsListsNotFoundByRepository);
 
             if (!menuEntity.Entities.Any(menu => menu.IsEnabled))
-                throw new JsonRpcException(7405, UIResources.ProductsListsNotAvailable);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, UIResources.ProductsListsNotAvailable);
 
             var documents = _repositoryService.GetDocuments(terminalEntity.Id);
 
@@ -947,7 +947,7 @@ namespace PosServer.Implementation.Handlers
             {
                 // An existing document from today can only be refilled while it is still unsent.
                 if (controlDocument.SendingStatus != SendingStatus.NotSend)
-                    throw new JsonRpcException(4605, string.Format(UIResources.DocumentAlreadyCreatedByNumberIdStatusAndAvailableStatus, controlDocument.Number, controlDocument.Id, controlDocument.SendingStatus, SendingStatus.NotSend));
+                    throw new JsonRpcException((int)RpcErrorCode.ControlInventoryAlreadyCreated, string.Format(UIResources.DocumentAlreadyCreatedByNumberIdStatusAndAvailableStatus, controlDocument.Number, controlDocument.Id, controlDocument.SendingStatus, SendingStatus.NotSend));
 
                 document = controlDocument;
             }
@@ -968,43 +968,43 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.CreateDocument(int, string)"/>
         public async Task<PosDocument> CreateDocument(int documentTypeId, string orderId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             if (!Guid.TryParse(orderId, out Guid orderGuid))
-                throw new JsonRpcException(12400, string.Format(UIResources.InvalidFormatArgumentByFieldName, orderId));                                                           
+                throw new JsonRpcException((int)RpcErrorCode.InvalidFormatArgument, string.Format(UIResources.InvalidFormatArgumentByFieldName, orderId));                                                           
 
             var order = _repositoryService.GetOrderById(terminalEntity.Id, orderGuid)
-                ?? throw new JsonRpcException(5406, string.Format(UIResources.OrderNotFoundById, orderId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.OrderIsNull, string.Format(UIResources.OrderNotFoundById, orderId));
 
             // Only Available orders can start a document, which prevents two documents for one
             // order.
             if (order.OrderStatus != OrderStatus.Available)
-                throw new JsonRpcException(5503, string.Format(UIResources.OrderStatusIncorrectForCreateDocumentByAvailableStatus, order.Id, order.OrderStatus, OrderStatus.Available));
+                throw new JsonRpcException((int)RpcErrorCode.IncorrectOrderStatus, string.Format(UIResources.OrderStatusIncorrectForCreateDocumentByAvailableStatus, order.Id, order.OrderStatus, OrderStatus.Available));
 
             var documentTypeEntity = _repositoryService.GetDocumentTypes(terminalEntity.Id);
 
             if (documentTypeEntity == null || documentTypeEntity.Entities == null || documentTypeEntity.Entities.Count == 0)
-                throw new JsonRpcException(9404, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
+                throw new JsonRpcException((int)RpcErrorCode.DocumentTypesListIsNullOrEmpty, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
 
             var documentType = documentTypeEntity.Entities.FirstOrDefault(docType => docType.DocumentPurpose == DocumentPurpose.Selling && docType.Id.Equals(documentTypeId)) 
-                ?? throw new JsonRpcException(9504, string.Format(UIResources.DocumentTypeNotFoundByPurposeAndId, DocumentPurpose.Selling, documentTypeId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentTypeNotFoundOrNull, string.Format(UIResources.DocumentTypeNotFoundByPurposeAndId, DocumentPurpose.Selling, documentTypeId));
 
             var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id);
 
             if (menuEntity == null || menuEntity.Entities == null || menuEntity.Entities.Count == 0)
-                throw new JsonRpcException(7804, UIResources.ProductsListsNotFoundByRepository);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListsNotFound, UIResources.ProductsListsNotFoundByRepository);
 
             var availableMenus = menuEntity.Entities.Where(m => m.IsEnabled)?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Menu>();
 
             if (availableMenus.Count == 0)
-                throw new JsonRpcException(7704, UIResources.ProductsListsNotAvailable);          
+                throw new JsonRpcException((int)RpcErrorCode.AvailibaleProductsListsNotFound, UIResources.ProductsListsNotAvailable);          
 
             var products = ProductConverter.GetPosDocumentProducts(order.Items, availableMenus);
 
             // Every order item must map to a product in an enabled menu. One missing item rejects
             // the whole order, and an empty order is rejected too.
             if (products.Count != order.Items.Count || products.Count == 0)
-                throw new JsonRpcException(7604, string.Format(UIResources.OrderProductsNotFoundInAvailableMenusByOrderId, order.Id));
+                throw new JsonRpcException((int)RpcErrorCode.ProductsNotFoundOrNull, string.Format(UIResources.OrderProductsNotFoundInAvailableMenusByOrderId, order.Id));
 
             var document = DocumentConverter.GetPosDocument(documentType, products, DocumentCreationType.FromUI, SendingStatus.NotSend, orderId: orderGuid, orderNumber: order.ExternalId);
 
@@ -1023,34 +1023,34 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.CreateDocument(int, DocumentPurpose, List{PosDocumentProduct}, int?, int?, string)"/>
         public async Task<PosDocument> CreateDocument(int documentTypeId, Data.DTO.Enums.ServerEnums.DocumentPurpose documentPurpose, List<PosDocumentProduct> products, int? targetKitchenId, int? warehouseId, string comment)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             // Creating, editing, sending and resending documents all require a print template
             // chosen through SetPprintTemplate.
             if (terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             var documentTypeEntity = _repositoryService.GetDocumentTypes(terminalEntity.Id);
 
             if (documentTypeEntity == null || documentTypeEntity.Entities == null || documentTypeEntity.Entities.Count == 0)
-                throw new JsonRpcException(9404, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
+                throw new JsonRpcException((int)RpcErrorCode.DocumentTypesListIsNullOrEmpty, UIResources.DocumentTypesListIsNullOrEmptyFromRepository);
 
             var documentType = documentTypeEntity.Entities.FirstOrDefault(docType => docType.DocumentPurpose == documentPurpose && docType.Id.Equals(documentTypeId))
-                ?? throw new JsonRpcException(9504, string.Format(UIResources.DocumentTypeNotFoundByPurposeAndId, documentPurpose, documentTypeId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentTypeNotFoundOrNull, string.Format(UIResources.DocumentTypeNotFoundByPurposeAndId, documentPurpose, documentTypeId));
 
             if (products == null || products.Count == 0)
-                throw new JsonRpcException(7407, UIResources.DocumentProductsCantBeEmpty);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.DocumentProductsCantBeEmpty);
 
             if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.Unknown)
-                throw new JsonRpcException(400, UIResources.DocumentPurposeUnknown);
+                throw new JsonRpcException((int)RpcErrorCode.BadRequest, UIResources.DocumentPurposeUnknown);
 
             // Shipment from storage needs a warehouse, and shipment to production needs a target
             // kitchen. Other purposes accept either value as null.
             if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentFromStorage && !warehouseId.HasValue)
-                throw new JsonRpcException(400, string.Format(UIResources.FieldMustBeSpecifiedByName, "warehouseId"));
+                throw new JsonRpcException((int)RpcErrorCode.BadRequest, string.Format(UIResources.FieldMustBeSpecifiedByName, "warehouseId"));
 
             if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentToProduction && !targetKitchenId.HasValue)
-                throw new JsonRpcException(400, string.Format(UIResources.FieldMustBeSpecifiedByName, "targetKitchenId"));
+                throw new JsonRpcException((int)RpcErrorCode.BadRequest, string.Format(UIResources.FieldMustBeSpecifiedByName, "targetKitchenId"));
 
             var document = DocumentConverter.GetPosDocument(documentType, products, DocumentCreationType.FromUI, SendingStatus.NotSend, targetKitchenId, warehouseId, comment: comment);
 
@@ -1062,26 +1062,26 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.UpdateDocument(string, List{PosDocumentProduct}, int?, int?)"/>
         public async Task<PosDocument> UpdateDocument(string documentId, List<PosDocumentProduct> products, int? targetKitchenId, int? warehouseId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             if (terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             if (!Guid.TryParse(documentId, out Guid documentGuid))
-                throw new JsonRpcException(12400, string.Format(UIResources.InvalidFormatArgumentByFieldName, documentId));
+                throw new JsonRpcException((int)RpcErrorCode.InvalidFormatArgument, string.Format(UIResources.InvalidFormatArgumentByFieldName, documentId));
 
             var document = _repositoryService.GetDocumentById(terminalEntity.Id, documentGuid)
-                ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentIsNull, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             if (document.SendingStatus != SendingStatus.NotSend)
-                throw new JsonRpcException(4900, string.Format(UIResources.DocumentAlreadyCreatedByNumberIdStatusAndAvailableStatus, document.Number, documentId, document.SendingStatus, SendingStatus.NotSend));
+                throw new JsonRpcException((int)RpcErrorCode.EditingProhibited, string.Format(UIResources.DocumentAlreadyCreatedByNumberIdStatusAndAvailableStatus, document.Number, documentId, document.SendingStatus, SendingStatus.NotSend));
 
             // Production movement documents cannot be edited once created.
             if (document.PosDocumentPurpose == PosDocumentPurpose.ProductionMovement)
-                throw new JsonRpcException(4900, string.Format(UIResources.DocumentEditingProhibitedByType, PosDocumentPurpose.ProductionMovement));
+                throw new JsonRpcException((int)RpcErrorCode.EditingProhibited, string.Format(UIResources.DocumentEditingProhibitedByType, PosDocumentPurpose.ProductionMovement));
 
             if (products == null || products.Count == 0)
-                throw new JsonRpcException(7407, UIResources.DocumentProductsCantBeEmpty);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.DocumentProductsCantBeEmpty);
 
             if (document.PosDocumentPurpose == PosDocumentPurpose.Selling)
             {
@@ -1090,10 +1090,10 @@ namespace PosServer.Implementation.Handlers
                 if (document.OrderId.HasValue)
                 {
                     var order = _repositoryService.GetOrderById(terminalEntity.Id, (Guid)document.OrderId)
-                        ?? throw new JsonRpcException(5406, string.Format(UIResources.OrderNotFoundById, (Guid)document.OrderId));
+                        ?? throw new JsonRpcException((int)RpcErrorCode.OrderIsNull, string.Format(UIResources.OrderNotFoundById, (Guid)document.OrderId));
 
                     if (order.OrderStatus != OrderStatus.InProgress)
-                        throw new JsonRpcException(5503, string.Format(UIResources.DocumentEditingProhibitedByOrderStatusWithCurrentOrderStatus, OrderStatus.InProgress, order.OrderStatus));
+                        throw new JsonRpcException((int)RpcErrorCode.IncorrectOrderStatus, string.Format(UIResources.DocumentEditingProhibitedByOrderStatusWithCurrentOrderStatus, OrderStatus.InProgress, order.OrderStatus));
                 }
 
                 // The unprinted list is tracked only while it already has entries. A new line
@@ -1136,26 +1136,26 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.SendDocument(Guid)"/>
         public async Task<PosDocument> SendDocument(Guid documentId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             if (terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             var posDocument = _repositoryService.GetDocumentById(terminalEntity.Id, documentId)
-                ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentIsNull, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             if (posDocument.SendingStatus == SendingStatus.Send)
-                throw new JsonRpcException(4402, string.Format(UIResources.DocumentAlreadySendedById, documentId));
+                throw new JsonRpcException((int)RpcErrorCode.DocumentAlreadySended, string.Format(UIResources.DocumentAlreadySendedById, documentId));
 
             if (posDocument.PosDocumentPurpose == PosDocumentPurpose.ControlInventory)
             {
                 var sessions = _repositoryService.GetAllPersonalSessions();
 
                 if (sessions == null || sessions.Count == 0 || !sessions.Any(session => session.CurrentSession != null))
-                    throw new JsonRpcException(3504, UIResources.PersonalSessionsNotFoundForControlInventory);
+                    throw new JsonRpcException((int)RpcErrorCode.PersonalSessionNotFound, UIResources.PersonalSessionsNotFoundForControlInventory);
                 
                 if(posDocument.CreateDate.ToShortDateString() != DateTime.Now.ToShortDateString())
-                    throw new JsonRpcException(4606, string.Format(UIResources.ControlInventoryIsOutOfDate, posDocument.CreateDate));
+                    throw new JsonRpcException((int)RpcErrorCode.ControlInventoryIsOutOfDate, string.Format(UIResources.ControlInventoryIsOutOfDate, posDocument.CreateDate));
             }
 
             PosOrder order = null;
@@ -1163,13 +1163,13 @@ namespace PosServer.Implementation.Handlers
             if (posDocument.OrderId.HasValue)
             {
                 if (posDocument.PosDocumentPurpose != PosDocumentPurpose.Selling)
-                    throw new JsonRpcException(4803, string.Format(UIResources.DocumentIncorrectTypeByTypeNumberIdOrderId, posDocument.PosDocumentPurpose, posDocument.Number, posDocument.Id, posDocument.OrderId));
+                    throw new JsonRpcException((int)RpcErrorCode.IncorrectDocumentType, string.Format(UIResources.DocumentIncorrectTypeByTypeNumberIdOrderId, posDocument.PosDocumentPurpose, posDocument.Number, posDocument.Id, posDocument.OrderId));
 
                 order = _repositoryService.GetOrderById(terminalEntity.Id, posDocument.OrderId.Value)
-                    ?? throw new JsonRpcException(5404, string.Format(UIResources.OrderNotFoundById, posDocument.OrderId.Value));
+                    ?? throw new JsonRpcException((int)RpcErrorCode.OrderNotFound, string.Format(UIResources.OrderNotFoundById, posDocument.OrderId.Value));
 
                 if (order.OrderStatus != OrderStatus.InProgress)
-                    throw new JsonRpcException(5503, string.Format(UIResources.DocumentIncorrectOrderStatusForSendByOrderStatus, OrderStatus.InProgress));
+                    throw new JsonRpcException((int)RpcErrorCode.IncorrectOrderStatus, string.Format(UIResources.DocumentIncorrectOrderStatusForSendByOrderStatus, OrderStatus.InProgress));
 
                 // The order is moved to Cooked before the document is sent, so a failed send still
                 // leaves the order in Cooked.
@@ -1233,22 +1233,22 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.ResendDocuments(List{Guid})"/>
         public async Task<List<PosDocument>> ResendDocuments(List<Guid> documentsIds)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             if (terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             var documentEntity = _repositoryService.GetDocuments(terminalEntity.Id);
 
             if (documentEntity == null || documentEntity.Entities == null || documentEntity.Entities.Count == 0)
-                throw new JsonRpcException(4504, UIResources.DocumentsListNullOrEmptyFromRepository);
+                throw new JsonRpcException((int)RpcErrorCode.DocumentsListNullOrEmpty, UIResources.DocumentsListNullOrEmptyFromRepository);
 
             // Only documents whose last send failed are resent. Ids of documents in other states
             // are ignored.
             var documents = documentEntity.Entities.Where(doc => documentsIds.Contains(doc.Id) && doc.SendingStatus == SendingStatus.Error)?.ToList() ?? new List<PosDocument>();
 
             if (documents.Count == 0)
-                throw new JsonRpcException(4404, UIResources.DocumentsNotSendedNotFound);
+                throw new JsonRpcException((int)RpcErrorCode.DocumentsNotFound, UIResources.DocumentsNotSendedNotFound);
 
             var result = new List<PosDocument>();
 
@@ -1261,7 +1261,7 @@ namespace PosServer.Implementation.Handlers
                     var document = DocumentConverter.GetDocument(posDocument);
 
                     if (document.Products == null || document.Products.Count == 0)
-                        throw new JsonRpcException(7407, UIResources.DocumentProductsCantBeEmpty);
+                        throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.DocumentProductsCantBeEmpty);
 
                     posDocument.ExternalId = await _mainHelper.SendDocument(document);
                     posDocument.SendingStatus = posDocument.ExternalId == null ? SendingStatus.Error : SendingStatus.Send;
@@ -1291,7 +1291,7 @@ namespace PosServer.Implementation.Handlers
                         continue;
 
                     var order = _repositoryService.GetOrderById(terminalEntity.Id, posDocument.OrderId.Value)
-                            ?? throw new JsonRpcException(5404, string.Format(UIResources.OrderNotFoundById, posDocument.OrderId.Value));
+                            ?? throw new JsonRpcException((int)RpcErrorCode.OrderNotFound, string.Format(UIResources.OrderNotFoundById, posDocument.OrderId.Value));
 
                     // Only orders left in Error are closed here. Orders in any other status are
                     // not changed.
@@ -1318,18 +1318,18 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.ReprintDocumentProducts(Guid)"/>
         public async Task<PosDocument> ReprintDocumentProducts(Guid documentId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var posDocument = _repositoryService.GetDocumentById(terminalEntity.Id, documentId)
-                ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentIsNull, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             if (terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             // Documents that never needed printing are rejected. Printed and partly printed
             // documents can be reprinted.
             if (posDocument.PrintStatus == PrintStatus.NotNeeded)
-                throw new JsonRpcException(4704, UIResources.DocumentNotRequiredPrint);
+                throw new JsonRpcException((int)RpcErrorCode.UnprintedProductsNotFound, UIResources.DocumentNotRequiredPrint);
 
             posDocument.NotPrintedProducts = _mainHelper.PrintNotPrintedDocumentPositions(terminalEntity.TemplateLabel, posDocument.NotPrintedProducts, terminalEntity.KitchenInfo);
             posDocument.PrintStatus = posDocument.NotPrintedProducts.Count == 0 ? PrintStatus.Printed : PrintStatus.IsNeeded;
@@ -1374,14 +1374,14 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.UpdateProductStatus"/>
         public async Task<CookingStatus> UpdateProductStatus(Guid documentId, Guid productId)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var posDocument = _repositoryService.GetDocumentById(terminalEntity.Id, documentId)
-                ?? throw new JsonRpcException(4406, string.Format(UIResources.DocumentNotFoundById, documentId));
+                ?? throw new JsonRpcException((int)RpcErrorCode.DocumentIsNull, string.Format(UIResources.DocumentNotFoundById, documentId));
 
             // The line is removed and re-added, so the toggled product moves to the end of the
             // list.
-            var product = posDocument.Products.FirstOrDefault(p => p.Id.Equals(productId)) ?? throw new JsonRpcException(7504, string.Format(UIResources.ProductNotFoundOrNullById, productId));
+            var product = posDocument.Products.FirstOrDefault(p => p.Id.Equals(productId)) ?? throw new JsonRpcException((int)RpcErrorCode.ProductNotFoundOrNull, string.Format(UIResources.ProductNotFoundOrNullById, productId));
 
             posDocument.Products.Remove(product);
 
@@ -1399,10 +1399,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.PrintSticker"/>
         public async Task<bool> PrintSticker(PosDocumentProduct documentProduct)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             if(terminalEntity.TemplateLabel == null)
-                throw new JsonRpcException(6503, UIResources.PrintTemplateNotSpecified);
+                throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 
             var result = _mainHelper.PrintDocumentPosition(terminalEntity.TemplateLabel, documentProduct, terminalEntity.KitchenInfo);
 
@@ -1423,7 +1423,7 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.CalibratePrinter"/>
         public async Task<bool> CalibratePrinter()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             return await _printerService.SendCalibrateCommand(terminalEntity);
         }
@@ -1431,10 +1431,10 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.GetStopList"/>
         public async Task<StopListEntity> GetStopList()
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var stopListEntity = _repositoryService.GetStopList(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateStopList()
-                ?? throw new JsonRpcException(8402, string.Format(UIResources.StopListIsNull, terminalEntity.Id));
+                ?? throw new JsonRpcException((int)RpcErrorCode.StopListIsNull, string.Format(UIResources.StopListIsNull, terminalEntity.Id));
 
             return stopListEntity;
         }
@@ -1442,9 +1442,9 @@ namespace PosServer.Implementation.Handlers
         /// <inheritdoc cref="IMainHandler.UpdateStopList(List{PosStoppedProduct})"/>
         public async Task<bool> UpdateStopList(List<PosStoppedProduct> stoppedProducts)
         {
-            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+            var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id) ?? throw new JsonRpcException(7804, UIResources.ProductsListsNotFoundByRepository);
+            var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id) ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListsNotFound, UIResources.ProductsListsNotFoundByRepository);
 
             try
             {
@@ -1455,7 +1455,7 @@ namespace PosServer.Implementation.Handlers
                 var response = await _serverConnectionService.UpdateStopList<UpdateStopListRequest, UpdateStopListResponse>(request);
 
                 if(response == null)
-                    throw new JsonRpcException(8401, string.Format(UIResources.StopListFailedUpdating, terminalEntity.Id));
+                    throw new JsonRpcException((int)RpcErrorCode.ErrorUpdateStopList, string.Format(UIResources.StopListFailedUpdating, terminalEntity.Id));
 
                 // Names and parents are filled from the menu for ordering. Products not found in
                 // the menu keep what the caller sent.
@@ -1503,7 +1503,7 @@ namespace PosServer.Implementation.Handlers
 
                 _repositoryService.AddOrUpdateStoppedProducts(terminalEntity.Id, stopListEntity);
 
-                throw new JsonRpcException(503, UIResources.DocumentSendingFailed);
+                throw new JsonRpcException((int)RpcErrorCode.ServerUnavailable, UIResources.DocumentSendingFailed);
             }
         }
 
@@ -1511,7 +1511,7 @@ namespace PosServer.Implementation.Handlers
         public async Task Synchronization(bool sendNotification = true)
         {
             var terminalEntity = _repositoryService.GetTerminal()
-                ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+                ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var kitchenByIdResponse = await _serverConnectionService.GetSettings<Guid, KitchenByIdResponse>(terminalEntity.Id);
 
@@ -1605,12 +1605,12 @@ namespace PosServer.Implementation.Handlers
         public async Task<List<CookingPlanItem>> GetCookingPlan(DateTime date)
         {
             var terminalEntity = _repositoryService.GetTerminal()
-                ?? throw new JsonRpcException(1424, UIResources.TerminalNotRegistred);
+                ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id);
 
             if (menuEntity == null || menuEntity.Entities == null || menuEntity.Entities.Count == 0)
-                throw new JsonRpcException(7804, UIResources.ProductsListsNotFoundByRepository);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListsNotFound, UIResources.ProductsListsNotFoundByRepository);
 
             var documentEntity = _repositoryService.GetDocuments(terminalEntity.Id);
 

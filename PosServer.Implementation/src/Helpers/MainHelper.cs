@@ -29,6 +29,7 @@ using DocumentProduct = PosServer.Data.DTO.Dictionaries.Documents.DocumentProduc
 using Document = PosServer.Data.DTO.Dictionaries.Documents.Document;
 using PrintStatus = PosServer.Data.DTO.Enums.PosEnums.PrintStatus;
 using ConnectionType = PosServer.Data.DTO.Enums.PosEnums.ConnectionType;
+using RpcErrorCode = PosServer.Data.DTO.Enums.PosEnums.RpcErrorCode;
 
 namespace PosServer.Implementation.Helpers
 {
@@ -130,7 +131,7 @@ namespace PosServer.Implementation.Helpers
                 // The cast to DocumentProduct is needed to read Id; a missing product is turned
                 // into error 7504 rather than printing a label with empty fields.
                 var product = _menuHelper.GetProductById(((DocumentProduct)documentProduct).Id) ?? throw
-                    new JsonRpcException(7504, string.Format(UIResources.ProductNotFoundOrNullByNameAndId, documentProduct.Name, ((DocumentProduct)documentProduct).Id));
+                    new JsonRpcException((int)RpcErrorCode.ProductNotFoundOrNull, string.Format(UIResources.ProductNotFoundOrNullByNameAndId, documentProduct.Name, ((DocumentProduct)documentProduct).Id));
                 var result = _printerService.SendCommand(printableLabel.ZplCode.ReplaceInterpolationInZplCommand(documentProduct, product, kitchenInfo));
                 if (!result)
                 {
@@ -153,7 +154,7 @@ namespace PosServer.Implementation.Helpers
                 // A null response becomes error 4401, which is not caught below and reaches the
                 // caller; only network-level failures become a null id.
                 var response = await _serverConnectionService.SendDocument<CreateDocumentRequest, CreateDocumentResponse>((CreateDocumentRequest)document)
-                    ?? throw new JsonRpcException(4401, UIResources.DocumentSendingFailed);
+                    ?? throw new JsonRpcException((int)RpcErrorCode.DocumentErrorSending, UIResources.DocumentSendingFailed);
                 return response.Data.Id;
             }
             catch (Exception ex) when (ex is WebException || ex is HttpRequestException)

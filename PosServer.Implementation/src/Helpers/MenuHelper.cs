@@ -1,5 +1,6 @@
 using Get.Component.JsonRpc.Exceptions;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
+using PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.DTO.Repository;
 using PosServer.Data.Interfaces.Helpers;
 using PosServer.Data.Interfaces.Services;
@@ -26,7 +27,7 @@ namespace PosServer.Implementation.Helpers
             // both enabled and holding products.
             if (menu?.Entities == null || menu.Entities.Count == 0 || menu.Entities.All(pl => !pl.IsEnabled || pl.Products.Count == 0))
             {
-                throw new JsonRpcException(7407, UIResources.ProductsListsNotAvailable);
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.ProductsListsNotAvailable);
             }
             Product product = null;
             foreach (var pl in menu.Entities.Where(pl => pl.IsEnabled))

@@ -1,5 +1,6 @@
 using Get.Component.JsonRpc.Exceptions;
 using Microsoft.Extensions.Hosting;
+using PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.Interfaces.Handlers;
 using PosServer.Data.Interfaces.Services;
 
@@ -81,7 +82,7 @@ internal class CatalogsUpdateTimer : BackgroundService
         
             _log.Info("Catalogs updated successfully.");
         }
-        catch (JsonRpcException ex) when (ex.Code == 1424)
+        catch (JsonRpcException ex) when (ex.Code == (int)RpcErrorCode.TerminalNotRegistred)
         {
             return;
         }

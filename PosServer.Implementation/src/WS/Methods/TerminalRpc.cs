@@ -1,4 +1,5 @@
 using Get.Component.JsonRpc.Attributes;
+using PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.DTO.Repository;
 using PosServer.Data.DTO.WS.Requests;
 using PosServer.Data.Interfaces.Handlers;
@@ -273,7 +274,7 @@ public class TerminalRpc : ITerminalRpcMethods
         // purpose first.
         if (products == null)
         {
-            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(products)}\" can not be null.");
+            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException((int)RpcErrorCode.BadRequest, $"Field \"{nameof(products)}\" can not be null.");
         }
         
         // The ShipmentFromStorage purpose requires warehouseId; targetKitchenId is not passed on.
@@ -281,7 +282,7 @@ public class TerminalRpc : ITerminalRpcMethods
     {
         if (warehouseId == -1)
         {
-            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(warehouseId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentFromStorage}\".");
+            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException((int)RpcErrorCode.BadRequest, $"Field \"{nameof(warehouseId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentFromStorage}\".");
         }
 
         return await handler.CreateDocument(
@@ -297,7 +298,7 @@ public class TerminalRpc : ITerminalRpcMethods
     {
         if (targetKitchenId == -1)
         {
-            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(400, $"Field \"{nameof(targetKitchenId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentToProduction}\".");
+            throw new Get.Component.JsonRpc.Exceptions.JsonRpcException((int)RpcErrorCode.BadRequest, $"Field \"{nameof(targetKitchenId)}\" can not be null for document purpose \"{Data.DTO.Enums.ServerEnums.DocumentPurpose.ShipmentToProduction}\".");
         }
         
         return await handler.CreateDocument(

@@ -612,22 +612,22 @@ namespace PosServer.Implementation.Handlers
         {
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var productsEntity = _repositoryService.GetAllMenu(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateMenu()
+            var menuEntity = _repositoryService.GetAllMenu(terminalEntity.Id) ?? await _dictionariesUpdateService.UpdateMenu()
 
                 ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListEmptyOrNull, UIResources.ProductsListEmptyOrNull);
 
-            productsEntity.Entities = productsEntity.Entities.Where(me => me.IsEnabled)?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Menu>();
+            menuEntity.Entities = menuEntity.Entities.Where(me => me.IsEnabled)?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Menu>();
 
-            if (productsEntity.Entities.Count == 0)
+            if (menuEntity.Entities.Count == 0)
                 throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, UIResources.ProductsListsNotAvailable);
 
             if (productTypes == null || productTypes.Count == 0)
-                return productsEntity;
+                return menuEntity;
 
-            foreach (var products in productsEntity.Entities)
-                products.Products = products.Products.Where(p => productTypes.Contains(p.Type))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>();
+            foreach (var menu in menuEntity.Entities)
+                menu.Products = menu.Products.Where(p => productTypes.Contains(p.Type))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>();
 
-            return productsEntity;
+            return menuEntity;
         }
 
         /// <inheritdoc cref="IMainHandler.GetMenuById"/>
@@ -635,17 +635,17 @@ namespace PosServer.Implementation.Handlers
         {
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
-            var productsEntity = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListNotFound, string.Format(UIResources.ProductsListNotFoundById, menuId));
+            var menu = _repositoryService.GetMenuById(terminalEntity.Id, menuId) ?? throw new JsonRpcException((int)RpcErrorCode.ProductsListNotFound, string.Format(UIResources.ProductsListNotFoundById, menuId));
 
-            if (!productsEntity.IsEnabled)
-                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, string.Format(UIResources.ProductsListAccessDenied, productsEntity.Name));
+            if (!menu.IsEnabled)
+                throw new JsonRpcException((int)RpcErrorCode.ProductsListAccessDenied, string.Format(UIResources.ProductsListAccessDenied, menu.Name));
 
             if (productTypes == null || productTypes.Count == 0)
-                return productsEntity;
+                return menu;
 
-            productsEntity.Products = productsEntity.Products.Where(p => productTypes.Contains(p.Type))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>();
+            menu.Products = menu.Products.Where(p => productTypes.Contains(p.Type))?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Product>();
 
-            return productsEntity;
+            return menu;
         }
 
         /// <inheritdoc cref="IMainHandler.SearchPositions"/>
@@ -845,7 +845,7 @@ namespace PosServer.Implementation.Handlers
 
                 // True when no control inventory document was created today, including when no
                 // documents exist at all.
-                var hasControlInventory = documentEntity?.Entities == null || documentEntity.Entities.Count == 0
+                var noControlInventoryToday = documentEntity?.Entities == null || documentEntity.Entities.Count == 0
                     || !documentEntity.Entities.Any(d => d.PosDocumentPurpose == PosDocumentPurpose.ControlInventory
                     && d.CreateDate.ToShortDateString().Equals(DateTime.Now.ToShortDateString()));
 
@@ -854,7 +854,7 @@ namespace PosServer.Implementation.Handlers
                 // An employee whose shift opened today cannot close it while no control inventory
                 // exists for today and at least one menu is enabled.
                 if (personalSessionEntity.CurrentSession.OpenAt.ToShortDateString().Equals(DateTime.Now.ToShortDateString())
-                    && hasControlInventory && menuEntity?.Entities != null && menuEntity.Entities.Count > 0
+                    && noControlInventoryToday && menuEntity?.Entities != null && menuEntity.Entities.Count > 0
                     && menuEntity.Entities.Any(menu => menu.IsEnabled))
                     throw new JsonRpcException((int)RpcErrorCode.ControlInventoryNotFound, UIResources.ControlInventoryNotFound);
 
@@ -923,8 +923,6 @@ namespace PosServer.Implementation.Handlers
                 && d.Products.Count > 0 && d.CompletedDate.HasValue && d.CompletedDate.Value.ToShortDateString() == DateTime.Now.ToShortDateString())?.ToList()
                 ?? new List<PosDocument>();
 
-            PosDocument controlDocument = null;
-
             // Builds the inventory list from dish lines of selling and production documents
             // completed today. Each product id is taken once, and its status and amount are reset.
             // These are the same line objects held by the stored documents.
@@ -940,7 +938,7 @@ namespace PosServer.Implementation.Handlers
 
             // At most one control inventory is kept per calendar day. If one already exists, it is
             // reused and refilled.
-            controlDocument = documents.Entities.FirstOrDefault(d => d.PosDocumentPurpose == PosDocumentPurpose.ControlInventory 
+            var controlDocument = documents.Entities.FirstOrDefault(d => d.PosDocumentPurpose == PosDocumentPurpose.ControlInventory 
             && d.CreateDate.ToShortDateString() == DateTime.Now.ToShortDateString());
 
             if (controlDocument != null)
@@ -1090,7 +1088,7 @@ namespace PosServer.Implementation.Handlers
                 if (document.OrderId.HasValue)
                 {
                     var order = _repositoryService.GetOrderById(terminalEntity.Id, (Guid)document.OrderId)
-                        ?? throw new JsonRpcException((int)RpcErrorCode.OrderIsNull, string.Format(UIResources.OrderNotFoundById, (Guid)document.OrderId));
+                        ?? throw new JsonRpcException((int)RpcErrorCode.OrderIsNull, string.Format(UIResources.OrderNotFoundById, document.OrderId));
 
                     if (order.OrderStatus != OrderStatus.InProgress)
                         throw new JsonRpcException((int)RpcErrorCode.IncorrectOrderStatus, string.Format(UIResources.DocumentEditingProhibitedByOrderStatusWithCurrentOrderStatus, OrderStatus.InProgress, order.OrderStatus));
@@ -1540,8 +1538,8 @@ namespace PosServer.Implementation.Handlers
 
                 if (catalog.Title.Equals(UIResources.NomenclatureCatalogName))
                 {
-                    var productsEntity = await _dictionariesUpdateService.UpdateMenu();
-                    catalog.Date = productsEntity?.LastUpdate;
+                    var menuEntity = await _dictionariesUpdateService.UpdateMenu();
+                    catalog.Date = menuEntity?.LastUpdate;
                 }
                 else if (catalog.Title.Equals(UIResources.DocumentTypesCatalogName))
                 {
@@ -1649,16 +1647,16 @@ namespace PosServer.Implementation.Handlers
                 // for the same date add each selling document's amounts only once.
                 if(!cookingPlanEntity.DocumentsIds.Contains(document.Id))
                 {
-                    var span = document.CompletedDate.Value.TimeOfDay.TotalSeconds;
+                    var seconds = document.CompletedDate.Value.TimeOfDay.TotalSeconds;
 
                     // Buckets by completion time of day. Up to 12:00 inclusive (12:00 is 43200 s),
                     // before 9:00 included, counts as Morning, up to 15:00 as Noon, up to 18:00 as
                     // Evening, and later as LateEvening. For example, 10:30 is 37800 s, which is
                     // Morning.
-                    var period = span <= periods[PeriodType.Noon].TotalSeconds ?
+                    var period = seconds <= periods[PeriodType.Noon].TotalSeconds ?
                         PeriodType.Morning :
-                        span <= periods[PeriodType.Evening].TotalSeconds ? PeriodType.Noon :
-                        span <= periods[PeriodType.LateEvening].TotalSeconds ? PeriodType.Evening :
+                        seconds <= periods[PeriodType.Evening].TotalSeconds ? PeriodType.Noon :
+                        seconds <= periods[PeriodType.LateEvening].TotalSeconds ? PeriodType.Evening :
                         PeriodType.LateEvening;
 
                     foreach (var product in document.Products)
@@ -1725,7 +1723,7 @@ namespace PosServer.Implementation.Handlers
                 // The requested version must be a key in the server's list exactly as given. The
                 // download path found here is not used; the file is fetched by project name and
                 // version string instead.
-                if (!availableVersions.TryGetValue(task.Version, out string downloadPath))
+                if (!availableVersions.TryGetValue(task.Version, out _))
                     throw new NullReferenceException($"Version \"{task.Version}\" not found in available versions list.");
 
                 var updatePath = await _downloadService.DownloadFileAsync(CoreData.ShortProjectName, task.Version.ToString());
@@ -1746,12 +1744,12 @@ namespace PosServer.Implementation.Handlers
         /// <summary>
         /// Method for invoke <see cref="ChangeVersion"/>.
         /// </summary>
-        private async Task Invoke(object sendet, (string projectPath, Version version) info)
+        private async Task Invoke(object sender, (string projectPath, Version version) info)
         {
             // The version event is raised only after a 5000 ms pause. StartUpdateTask does not
             // await this call, so it returns before subscribers receive the downloaded path.
             await Task.Delay(5000);
-            ChangeVersion.Invoke(sendet, info);
+            ChangeVersion.Invoke(sender, info);
         }
     }
 }

@@ -13,7 +13,7 @@ public class PersonalSessionEntity
     public Guid TerminalId { get; set; }
 
     [JsonPropertyName("employeedId")]
-    public Guid EmployeedId { get; set; }
+    public Guid EmployeeId { get; set; }
 
     [JsonPropertyName("currentSession")]
     public PersonalSessionInfo CurrentSession { get; set; }

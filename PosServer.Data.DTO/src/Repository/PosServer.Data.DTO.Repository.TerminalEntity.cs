@@ -24,7 +24,7 @@ public class TerminalEntity
     public required List<Catalog> SyncCatalogs { get; set; }
 
     [JsonPropertyName("availibaleVersion")]
-    public required string AvailibaleVersion { get; set; }
+    public required string AvailableVersion { get; set; }
 
     [JsonPropertyName("currentVersion")]
     public required string CurrentVersion { get; set; }

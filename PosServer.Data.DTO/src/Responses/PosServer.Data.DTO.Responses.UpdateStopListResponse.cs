@@ -10,5 +10,5 @@ using System.Text.Json.Serialization;
 public class UpdateStopListResponse
 {
     [JsonPropertyName("data")]
-    public UpdateStopLlistResponseData Data { get; set; }
+    public UpdateStopListResponseData Data { get; set; }
 }

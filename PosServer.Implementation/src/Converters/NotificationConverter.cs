@@ -1,4 +1,4 @@
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Enums.PosEnums;
 using PosServer.Data.DTO.Enums.PosEnums.SignalR;
 using PosServer.Data.DTO.Enums.ServerEnums;

@@ -50,7 +50,7 @@ namespace PosServer.Implementation.Core
             services.AddSingleton<IServerNotificationsHandler, SignalRHandler>();
             services.AddTransient<IWebSocketHandler, WebsocketHandler>();
             services.AddSingleton<IOperatingSystemHelper, OperatingSystemHelper>();
-            services.AddSingleton<IDictionatiesUpdateService, CatalogsUpdateService>();
+            services.AddSingleton<IDictionariesUpdateService, CatalogsUpdateService>();
             services.AddSingleton<IDownloadService, DownloadService>();
             // The handler is built here and registered as a ready instance, so the container never
             // creates it and only TerminalRpc is passed as an RPC method type.

@@ -7,7 +7,7 @@ using PosServer.Data.DTO.Dictionaries.Employees;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu.PosStopList;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Dictionaries.Orders.PosOrders;
 using PosServer.Data.DTO.Dictionaries.Plans;
 using PosServer.Data.DTO.Dictionaries.Warehouses;
@@ -44,7 +44,7 @@ namespace PosServer.Implementation.Handlers
         private readonly IRepositoryService _repositoryService;
         private readonly IMainHelper _mainHelper;
         private readonly IServerConnectionService _serverConnectionService;
-        private readonly IDictionatiesUpdateService _dictionariesUpdateService;
+        private readonly IDictionariesUpdateService _dictionariesUpdateService;
         private readonly IPrinterService _printerService;
         private readonly IDownloadService _downloadService;
         private readonly IMenuHelper _menuHelper;
@@ -59,7 +59,7 @@ namespace PosServer.Implementation.Handlers
             IRepositoryService repositoryService, 
             IMainHelper mainHelper, 
             IServerConnectionService serverConnectionService,
-            IDictionatiesUpdateService dictionariesUpdateService,
+            IDictionariesUpdateService dictionariesUpdateService,
             IPrinterService printerService,
             IDownloadService downloadService,
             IMenuHelper menuHelper,
@@ -97,7 +97,7 @@ namespace PosServer.Implementation.Handlers
 
             // Uses the highest version the server lists, or "Unknown" when the list is empty or
             // unavailable.
-            var availibaleVersion = (await _downloadService.GetAvailableVersionsAsync(CoreData.ShortProjectName))?.Keys.Max()?.ToString() ?? "Unknown";
+            var availableVersion = (await _downloadService.GetAvailableVersionsAsync(CoreData.ShortProjectName))?.Keys.Max()?.ToString() ?? "Unknown";
 
             terminalEntity = new TerminalEntity()
             {
@@ -105,7 +105,7 @@ namespace PosServer.Implementation.Handlers
                 KitchenInfo = kitchenByIdResponse.Data,
                 RegisterDate = DateTime.Now,
                 SyncCatalogs = _mainHelper.GetDefaultCatalogs(),
-                AvailibaleVersion = availibaleVersion,
+                AvailableVersion = availableVersion,
                 CurrentVersion = await _mainHelper.GetCurrentVersion()   
             };
 
@@ -131,7 +131,7 @@ namespace PosServer.Implementation.Handlers
 
             // Offline authorization keeps the previously stored kitchen info.
             terminalEntity.KitchenInfo = kitchenByIdResponse?.Data ?? terminalEntity.KitchenInfo;
-            terminalEntity.AvailibaleVersion = await _mainHelper.GetAvailibaleVersion();
+            terminalEntity.AvailableVersion = await _mainHelper.GetAvailableVersion();
             terminalEntity.CurrentVersion = await _mainHelper.GetCurrentVersion();
 
             _repositoryService.AddOrUpdateTerminal(terminalEntity.Id, terminalEntity);
@@ -674,8 +674,8 @@ namespace PosServer.Implementation.Handlers
             return labels;
         }
 
-        /// <inheritdoc cref="IMainHandler.SetPprintTemplate"/>
-        public async Task<bool> SetPprintTemplate(int id, string name)
+        /// <inheritdoc cref="IMainHandler.SetPrintTemplate"/>
+        public async Task<bool> SetPrintTemplate(int id, string name)
         {
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
@@ -807,7 +807,7 @@ namespace PosServer.Implementation.Handlers
             var personalSessionEntity = _repositoryService.GetPersonalSessionByEmployeeId(employee.Id) ?? new();
 
             personalSessionEntity.TerminalId = terminalEntity.Id;
-            personalSessionEntity.EmployeedId = employee.Id;
+            personalSessionEntity.EmployeeId = employee.Id;
             // Opening a shift resets the list of unsent sessions for this employee.
             personalSessionEntity.NotSendedSessions = new List<PersonalSessionInfo>();
             personalSessionEntity.CurrentSession = session;
@@ -865,7 +865,7 @@ namespace PosServer.Implementation.Handlers
                 // The local session is removed only after the server call returns without a
                 // network exception. The result confirms the employee no longer has a stored
                 // session.
-                _repositoryService.DeleteCurrentPesonalSession(employeeId);
+                _repositoryService.DeleteCurrentPersonalSession(employeeId);
 
                 return !_repositoryService.ContainsPersonalSessionByEmployeeId(employeeId);
             }
@@ -995,7 +995,7 @@ namespace PosServer.Implementation.Handlers
             var availableMenus = menuEntity.Entities.Where(m => m.IsEnabled)?.ToList() ?? new List<Data.DTO.Dictionaries.Menu.PosMenu.Menu>();
 
             if (availableMenus.Count == 0)
-                throw new JsonRpcException((int)RpcErrorCode.AvailibaleProductsListsNotFound, UIResources.ProductsListsNotAvailable);          
+                throw new JsonRpcException((int)RpcErrorCode.AvailableProductsListsNotFound, UIResources.ProductsListsNotAvailable);          
 
             var products = ProductConverter.GetPosDocumentProducts(order.Items, availableMenus);
 
@@ -1024,7 +1024,7 @@ namespace PosServer.Implementation.Handlers
             var terminalEntity = _repositoryService.GetTerminal() ?? throw new JsonRpcException((int)RpcErrorCode.TerminalNotRegistred, UIResources.TerminalNotRegistred);
 
             // Creating, editing, sending and resending documents all require a print template
-            // chosen through SetPprintTemplate.
+            // chosen through SetPrintTemplate.
             if (terminalEntity.TemplateLabel == null)
                 throw new JsonRpcException((int)RpcErrorCode.PrintTemplateNotSpecified, UIResources.PrintTemplateNotSpecified);
 

@@ -4,7 +4,7 @@ using PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Enums;
 using PosServer.Data.DTO.Exceptions;
 using PosServer.Data.DTO.Interfaces;
@@ -201,7 +201,7 @@ namespace PosServer.Implementation.Helpers
         }
 
         /// <inheritdoc/>
-        public async Task<string> GetAvailibaleVersion()
+        public async Task<string> GetAvailableVersion()
         {
             var versions = await _downloadService.GetAvailableVersionsAsync(CoreData.ShortProjectName);
             // Max picks the highest version key, and a null list or null maximum becomes

@@ -33,7 +33,7 @@ namespace PosServer.Implementation.Helpers
         }
 
         /// <inheritdoc/>
-        public HttpClient SetHttpClient(string url, int timeoutPerSec)
+        public HttpClient CreateHttpClient(string url, int timeoutPerSec)
         {
             var lastSymbol = url.LastIndexOf('/');
             url = url.EndsWith('/') ? url[..lastSymbol] : url;

@@ -32,7 +32,7 @@ namespace PosServer.Implementation.Services
     /// <summary>
     /// Service that implements all the logic for receiving data about catalogs.
     /// </summary>
-    public class CatalogsUpdateService : IDictionatiesUpdateService
+    public class CatalogsUpdateService : IDictionariesUpdateService
     {
         #region Data
         /// <summary>
@@ -75,7 +75,7 @@ namespace PosServer.Implementation.Services
 
 
         #region Interfaces implementations
-        #region IDictionatiesUpdateService
+        #region IDictionariesUpdateService
         /// <summary>
         /// Get a order by id.
         /// </summary>
@@ -328,7 +328,7 @@ namespace PosServer.Implementation.Services
                     products.AddRange(imagesList.Data.Records);
                 }
                 // Get productsLists from server
-                ProducstListsResponse? productsListsResponse = await m_serverConnects.GetProductsLists<ProducstListsResponse>();
+                ProductsListsResponse? productsListsResponse = await m_serverConnects.GetProductsLists<ProductsListsResponse>();
                 // Product lists are fetched in one request without paging. Without them no menu
                 // can be built, so the update stops.
                 if (productsListsResponse?.Data?.Records == null || productsListsResponse.Data.Records.Count == 0)

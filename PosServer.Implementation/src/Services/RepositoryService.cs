@@ -6,7 +6,7 @@ using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Dictionaries.Orders.PosOrders;
 using PosServer.Data.DTO.Dictionaries.Plans;
 using PosServer.Data.DTO.Dictionaries.Warehouses;
@@ -397,10 +397,10 @@ public class RepositoryService : IRepositoryService
     public bool ContainsPersonalSessionByEmployeeId(Guid employeeId)
     {
         var result = _personalSessionCache.GetById(employeeId);
-        // A session counts only when the stored EmployeedId matches the key, a current session is
+        // A session counts only when the stored EmployeeId matches the key, a current session is
         // present, and its SessionId is set and not Guid.Empty. A record that holds only unsent
         // sessions gives false.
-        return result is not null && result.EmployeedId.Equals(employeeId) && result.CurrentSession is not null &&
+        return result is not null && result.EmployeeId.Equals(employeeId) && result.CurrentSession is not null &&
                result.CurrentSession.SessionId.HasValue &&
                !result.CurrentSession.SessionId.Value.Equals(Guid.Empty);
     }
@@ -420,7 +420,7 @@ public class RepositoryService : IRepositoryService
         _personalSessionCache.Remove(employeeId);
     }
 
-    public void DeleteCurrentPesonalSession(Guid employeeId)
+    public void DeleteCurrentPersonalSession(Guid employeeId)
     {
         var result = _personalSessionCache.GetById(employeeId);
         if (result is null)

@@ -38,8 +38,8 @@ public class ServerConnectionService : IServerConnectionService, IDisposable
 
         _timeOutPerSec = ImplementationProgram.ImplementationOptions.ServerTimeout < 15 ? 15 : ImplementationProgram.ImplementationOptions.ServerTimeout;
         
-        _authorizationHttpClient = serverConnectionHelper.SetHttpClient(_authUrl, _timeOutPerSec);
-        _baseHttpClient = serverConnectionHelper.SetHttpClient(_baseUrl, _timeOutPerSec);
+        _authorizationHttpClient = serverConnectionHelper.CreateHttpClient(_authUrl, _timeOutPerSec);
+        _baseHttpClient = serverConnectionHelper.CreateHttpClient(_baseUrl, _timeOutPerSec);
         
         Authorization();
     }

@@ -32,7 +32,7 @@ internal static partial class MockData
 
     internal static UpdateStopListResponse UpdateStopListResponse => new()
     {
-        Data = new UpdateStopLlistResponseData
+        Data = new UpdateStopListResponseData
         {
             Message = "Stop list updated!"
         }

@@ -1687,7 +1687,7 @@ namespace PosServer.Implementation.Test
     /// <summary>
     /// Returns two shared ProductsList instances. Only _productsList1 has IsDefault set to true.
     /// </summary>
-    internal static ProducstListsResponse ProducstListsResponse => new()
+    internal static ProductsListsResponse ProductsListsResponse => new()
     {
       Data = new()
       {

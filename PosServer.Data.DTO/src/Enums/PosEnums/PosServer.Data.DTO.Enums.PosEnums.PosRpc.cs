@@ -78,7 +78,7 @@ public enum RpcErrorCode
     ProductsListEmptyOrNull = 7407,
     ProductNotFoundOrNull = 7504,
     ProductsNotFoundOrNull = 7604,
-    AvailibaleProductsListsNotFound = 7704,
+    AvailableProductsListsNotFound = 7704,
     ProductsListsNotFound = 7804,
 
 

@@ -5,7 +5,7 @@ using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
 using PosServer.Data.DTO.Dictionaries.Menu.PosStopList;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Dictionaries.Orders.PosOrders;
 using PosServer.Data.DTO.Dictionaries.Plans;
 using PosServer.Data.DTO.Dictionaries.Warehouses;
@@ -66,7 +66,7 @@ public interface IMainHandler
     Task<bool> UpdateStopList(List<PosStoppedProduct> stoppedProducts);
 
     Task<EntityData<PrintableLabel>> GetLabels();
-    Task<bool> SetPprintTemplate(int id, string name);
+    Task<bool> SetPrintTemplate(int id, string name);
     Task<bool> CalibratePrinter();
     Task<bool> PrintSticker(PosDocumentProduct documentProduct);
 

@@ -2,7 +2,7 @@ using PosServer.Data.DTO.Dictionaries.Documents;
 using PosServer.Data.DTO.Dictionaries.Documents.PosDocuments;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.WS.DTOs;
 
 namespace PosServer.Data.Interfaces.Helpers;
@@ -18,6 +18,6 @@ public interface IMainHelper
     bool PrintDocumentPosition(PrintableLabel printableLabel, PosDocumentProduct documentProduct, KitchenInfo kitchenInfo);
     Task<Guid?> SendDocument(Document document);
     Task<bool> SendNotification(NotificationInfo notificationInfo);
-    Task<string> GetAvailibaleVersion();
+    Task<string> GetAvailableVersion();
     Task<string> GetCurrentVersion();
 }

@@ -9,7 +9,7 @@ public interface IServerConnectionHelper
 {
     FormUrlEncodedContent GetAuthorizationBody(AuthorizationRequest authorizationRequest);
     string JsonFormat<TObjectToSerialize>(TObjectToSerialize data);
-    HttpClient SetHttpClient(string url, int timeoutPerSec);
+    HttpClient CreateHttpClient(string url, int timeoutPerSec);
     void SetTerminalId(Guid id, HttpClient httpClient);
     Task<TResult> ProcessResponseAsync<TResult>(HttpResponseMessage responseMessage);
 }

@@ -4,7 +4,7 @@ using PosServer.Data.DTO.Dictionaries.Employees;
 using PosServer.Data.DTO.Dictionaries.Kitchens;
 using PosServer.Data.DTO.Dictionaries.Labels;
 using PosServer.Data.DTO.Dictionaries.Menu.PosMenu;
-using PosServer.Data.DTO.Dictionaries.Notifiations;
+using PosServer.Data.DTO.Dictionaries.Notifications;
 using PosServer.Data.DTO.Dictionaries.Orders.PosOrders;
 using PosServer.Data.DTO.Dictionaries.Plans;
 using PosServer.Data.DTO.Dictionaries.Warehouses;
@@ -40,7 +40,7 @@ public interface IRepositoryService
     void AddOrUpdatePersonalSession(Guid employeeId, PersonalSessionEntity personalSessionEntity);
     bool ContainsPersonalSessionByEmployeeId(Guid employeeId);
     void DeleteAllPersonalSessionsByEmployeeId(Guid employeeId);
-    void DeleteCurrentPesonalSession(Guid employeeId);
+    void DeleteCurrentPersonalSession(Guid employeeId);
     PersonalSessionEntity GetPersonalSessionByEmployeeId(Guid employeeId);
     List<PersonalSessionEntity> GetAllPersonalSessions();
 

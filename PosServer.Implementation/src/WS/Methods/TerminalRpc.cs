@@ -143,9 +143,9 @@ public class TerminalRpc : ITerminalRpcMethods
     }
 
     [JsonRpcMethod("setLabel")]
-    public async Task<bool> SetPprintTemplate(int id, string name)
+    public async Task<bool> SetPrintTemplate(int id, string name)
     {
-        return await ServiceFactory.ResolveService<IMainHandler>().SetPprintTemplate(id, name);
+        return await ServiceFactory.ResolveService<IMainHandler>().SetPrintTemplate(id, name);
     }
 
     [JsonRpcMethod("calibrate")]
@@ -324,7 +324,7 @@ public class TerminalRpc : ITerminalRpcMethods
     }
     
     [JsonRpcMethod("notifications")]
-    public async Task<EntityData<Data.DTO.Dictionaries.Notifiations.NotificationInfo>> GetNotifications(
+    public async Task<EntityData<Data.DTO.Dictionaries.Notifications.NotificationInfo>> GetNotifications(
         List<Data.DTO.Enums.PosEnums.SignalR.NotificationType> notificationTypes = null)
     {
         return await ServiceFactory.ResolveService<IMainHandler>().GetNotifications(notificationTypes);

@@ -1,4 +1,4 @@
-namespace PosServer.Data.DTO.Dictionaries.Notifiations;
+namespace PosServer.Data.DTO.Dictionaries.Notifications;
 
 using System.Text.Json.Serialization;
 using Enums.PosEnums;

@@ -12,7 +12,7 @@ namespace PosServer.Data.Interfaces.Services;
 /// <summary>
 /// Fetches the catalogs from the central server and stores them for the terminal.
 /// </summary>
-public interface IDictionatiesUpdateService
+public interface IDictionariesUpdateService
 {
     Task<PosOrder?> GetOrderById(Guid orderId);
     Task<EntityData<PosOrder>?> UpdateOrders();

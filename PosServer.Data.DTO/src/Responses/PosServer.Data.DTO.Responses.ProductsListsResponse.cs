@@ -6,9 +6,9 @@ using System.Text.Json.Serialization;
 
 
 /// <summary>
-/// Server answer with all product lists; the type name keeps the callers' spelling.
+/// Server answer with all product lists.
 /// </summary>
-public class ProducstListsResponse
+public class ProductsListsResponse
 {
     [JsonPropertyName("data")]
     public ResponseWithRecords<ProductsList> Data { get; set; }

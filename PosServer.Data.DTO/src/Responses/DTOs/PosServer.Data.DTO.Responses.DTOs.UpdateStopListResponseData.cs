@@ -6,7 +6,7 @@ using System.Text.Json.Serialization;
 /// <summary>
 /// Answer data of a stop list update; an empty Message means it failed.
 /// </summary>
-public class UpdateStopLlistResponseData
+public class UpdateStopListResponseData
 {
     [JsonPropertyName("message")]
     public string Message { get; set; }

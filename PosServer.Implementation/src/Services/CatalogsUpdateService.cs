@@ -297,35 +297,35 @@ namespace PosServer.Implementation.Services
                 // The page bound starts at 1 so the first page is always requested. Each response
                 // then sets the bound from AllPageCount. For example, AllPageCount 3 fetches pages
                 // 1, 2 and 3. AllPageCount 0 or 1 stops after page 1.
-                int imagesPageCount = 1;
+                int pageCount = 1;
                 List<ProductImage> images = new List<ProductImage>();
-                for (; i <= imagesPageCount; i++)
+                for (; i <= pageCount; i++)
                 {
-                    ImagesResponse? imagesList = await m_serverConnects.GetProductsImages<ImagesResponse>(i);
+                    ImagesResponse? imagesResponse = await m_serverConnects.GetProductsImages<ImagesResponse>(i);
                     // An empty image page only ends the loop. The menu is still built with the
                     // images gathered so far, possibly none.
-                    if (imagesList?.Data?.Records == null || imagesList.Data.Records.Count == 0)
+                    if (imagesResponse?.Data?.Records == null || imagesResponse.Data.Records.Count == 0)
                         break;
-                    imagesPageCount = imagesList.Data.AllPageCount;
-                    images.AddRange(imagesList.Data.Records);
+                    pageCount = imagesResponse.Data.AllPageCount;
+                    images.AddRange(imagesResponse.Data.Records);
                 }
                 // Get products from server
                 i = 1;
                 // The same counter and bound are reset and reused for the product pages.
-                imagesPageCount = 1;
+                pageCount = 1;
                 List<ProductItem> products = new List<ProductItem>();
-                for (; i <= imagesPageCount; i++)
+                for (; i <= pageCount; i++)
                 {
-                    ProductsResponse? imagesList = await m_serverConnects.GetProducts<ProductsResponse>(i);
+                    ProductsResponse? productsResponse = await m_serverConnects.GetProducts<ProductsResponse>(i);
                     // Unlike images, an empty product page aborts the whole menu update, even
                     // after earlier pages succeeded. Nothing is saved.
-                    if (imagesList?.Data?.Records == null || imagesList.Data.Records.Count == 0)
+                    if (productsResponse?.Data?.Records == null || productsResponse.Data.Records.Count == 0)
                     {
                         m_log.Error($"Products not found.");
                         return null;
                     }
-                    imagesPageCount = imagesList.Data.AllPageCount;
-                    products.AddRange(imagesList.Data.Records);
+                    pageCount = productsResponse.Data.AllPageCount;
+                    products.AddRange(productsResponse.Data.Records);
                 }
                 // Get productsLists from server
                 ProductsListsResponse? productsListsResponse = await m_serverConnects.GetProductsLists<ProductsListsResponse>();
@@ -339,9 +339,9 @@ namespace PosServer.Implementation.Services
                 // Get prices
                 i = 1;
                 // The counter and bound are reset again for the price pages.
-                imagesPageCount = 1;
+                pageCount = 1;
                 List<ProductPrice> prices = new List<ProductPrice>();
-                for (; i <= imagesPageCount; i++)
+                for (; i <= pageCount; i++)
                 {
                     ProductsPricesResponse? productsPricesResponse = await m_serverConnects.GetProductsPrices<ProductsPricesResponse>(i);
                     // An empty price page also aborts the menu update, and nothing is written to
@@ -351,7 +351,7 @@ namespace PosServer.Implementation.Services
                         m_log.Error($"Products not found.");
                         return null;
                     }
-                    imagesPageCount = productsPricesResponse.Data.AllPageCount;
+                    pageCount = productsPricesResponse.Data.AllPageCount;
                     prices.AddRange(productsPricesResponse.Data.Records);
                 }
 
@@ -548,21 +548,20 @@ namespace PosServer.Implementation.Services
                 }
 
                 // Add stopped products to repository
-                var StopListRepository = stopListRepository;
                 // The server list replaces the local one only while the local status is NotSend.
                 // In any other status the local list is saved back unchanged, and the server data
                 // is ignored.
-                if (StopListRepository.Status == SendingStatus.NotSend)
+                if (stopListRepository.Status == SendingStatus.NotSend)
                 {
                     // If the response carries no Records, the local list is kept as it is even in
                     // NotSend status.
                     if (stopListResponse?.Data?.Records != null)
-                        StopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSend, Entities = stopListResponse
+                        stopListRepository = new StopListEntity() { LastUpdate = DateTime.Now, Status = SendingStatus.NotSend, Entities = stopListResponse
                             .Data.Records.Select((StopList.StoppedProduct s) => new PosStoppedProduct() { ProductId = s.ProductId, StoppedAt = s.StoppedAtUtc }).ToList()};
                 }
 
                 // Save stop-list to repository
-                m_repositoryService.AddOrUpdateStoppedProducts(terminalEntity.Id, StopListRepository);
+                m_repositoryService.AddOrUpdateStoppedProducts(terminalEntity.Id, stopListRepository);
                 // The list is read back so the caller sees the stored state rather than the local
                 // variable.
                 return m_repositoryService.GetStopList(terminalEntity.Id);

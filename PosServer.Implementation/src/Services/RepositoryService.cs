@@ -559,7 +559,7 @@ public class RepositoryService : IRepositoryService
         _warehousesCache.AddOrUpdate(terminalId, warehousesList);
     }
 
-    public void DeleteWarehousess(Guid terminalId)
+    public void DeleteWarehouses(Guid terminalId)
     {
         _warehousesCache.Remove(terminalId);
     }

@@ -103,12 +103,12 @@ public class ServerConnectionService : IServerConnectionService, IDisposable
 
             var response = await _baseHttpClient.SendAsync(httpRequestMessage).ConfigureAwait(false);
             var responseMessage = response ?? throw new ErrorResponseException($"{nameof(SendAsync)}<TResult, TObjectToSerialize> returned null. With url: {url}");
-            var str = await responseMessage.Content.ReadAsStringAsync();
+            var responseContent = await responseMessage.Content.ReadAsStringAsync();
 
             _log.Info(nameof(ServerConnectionService), $"Response status code [{httpMethod.Method}][{url}]: {responseMessage.StatusCode}.");
             if (ImplementationProgram.ImplementationOptions.ApiLogEnabled)
             {
-                _log.Info(nameof(ServerConnectionService), "Response: " + str);
+                _log.Info(nameof(ServerConnectionService), "Response: " + responseContent);
             }
 
             
@@ -151,12 +151,12 @@ public class ServerConnectionService : IServerConnectionService, IDisposable
 
             var response = await _baseHttpClient.SendAsync(httpRequestMessage).ConfigureAwait(false);
             var responseMessage = response ?? throw new ErrorResponseException($"{nameof(SendAsync)}<TResult, TObjectToSerialize> returned null. With url: {url}");
-            var str = await responseMessage.Content.ReadAsStringAsync();
+            var responseContent = await responseMessage.Content.ReadAsStringAsync();
             
             _log.Info(nameof(ServerConnectionService), $"Response status code [{httpMethod.Method}][{url}]: {responseMessage.StatusCode}.");
             if (ImplementationProgram.ImplementationOptions.ApiLogEnabled)
             {
-                _log.Info(nameof(ServerConnectionService), "Response: " + str);
+                _log.Info(nameof(ServerConnectionService), "Response: " + responseContent);
             }
             
             var result = await _serverConnectionHelper.ProcessResponseAsync<TResult>(responseMessage).ConfigureAwait(false);

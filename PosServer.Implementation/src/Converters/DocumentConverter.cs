@@ -20,7 +20,7 @@ namespace PosServer.Implementation.Converters
         /// <param name="documentPurpose"></param>
         /// <param name="createType"></param>
         /// <returns></returns>
-        private static PosDocumentPurpose GetPosDocumentType(DocumentPurpose documentPurpose, DocumentCreationType createType) =>
+        private static PosDocumentPurpose GetPosDocumentPurpose(DocumentPurpose documentPurpose, DocumentCreationType createType) =>
              documentPurpose switch
              {
                  DocumentPurpose.ShipmentFromStorage => createType switch
@@ -142,7 +142,7 @@ namespace PosServer.Implementation.Converters
             // The number comes from the clock, not from a sequence, so it does not need to be
             // unique.
             var documentNumber = GenerateDocumentNumber();
-            var posDocumentPurpose = GetPosDocumentType(documentType.DocumentPurpose, documentCreationType);
+            var posDocumentPurpose = GetPosDocumentPurpose(documentType.DocumentPurpose, documentCreationType);
             var printStatus = GetPrintStatus(posDocumentPurpose);
 
             return new PosDocument

@@ -102,7 +102,7 @@ namespace PosServer.Implementation.Core
         {
             if (_serviceProvider == null)
             {
-                throw new InvalidOperationException("DI container has not been initialized. Call DIContainer.Initialize before using it.");
+                throw new InvalidOperationException("DI container has not been initialized. Call ServiceFactory.Initialize before using it.");
             }
 
             // GetService returns null for an unregistered type, and that null is turned into the

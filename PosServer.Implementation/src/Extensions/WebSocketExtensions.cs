@@ -12,7 +12,7 @@ internal static class WebSocketExtensions
     internal static async Task SendAsync(this WebSocket webSocket, JsonRpcHandler jsonRpcHandler, object data,
         string methodName)
     {
-        var requestMessage = jsonRpcHandler.GenerateRequestMessage(methodName, data, Guid.NewGuid()).Item2;
+        var requestMessage = jsonRpcHandler.GenerateRequestMessage(methodName, data, Guid.NewGuid()).message;
         var requestMessageBytes = Encoding.UTF8.GetBytes(requestMessage);
         await webSocket.SendAsync(new ArraySegment<byte>(requestMessageBytes), WebSocketMessageType.Text, true, CancellationToken.None);
     }

@@ -48,7 +48,7 @@ public class SignalRHandler : IServerNotificationsHandler
     public async Task OnPingMessage()
     {
         Log.Info($"Received \"{SignalREndPoints.PingMethod}\" from server.");
-        await Connection.SendAsync(SignalREndPoints.PongMethod, await SendPongToServer());
+        await Connection.SendAsync(SignalREndPoints.PongMethod, await CreatePongMessage());
     }
 
     public async Task OnNewTask(UpdateImplementationTask task)
@@ -81,7 +81,7 @@ public class SignalRHandler : IServerNotificationsHandler
         await MainHandler.SendSystemEvent(serverSystemEvent);
     }
 
-    private async Task<PongMessage> SendPongToServer()
+    private async Task<PongMessage> CreatePongMessage()
     {
         try
         {

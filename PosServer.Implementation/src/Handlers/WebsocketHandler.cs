@@ -94,7 +94,7 @@ namespace PosServer.Implementation.Handlers
 
                     if (requestJson.Contains("method"))
                     {
-                        (bool IsNeedDisconnect, string FinishedMessage) resultRequest = await ReceiveResponseMessage(webSocket, connectionId, requestJson);
+                        (bool IsNeedDisconnect, string FinishedMessage) resultRequest = await ProcessRequestMessage(webSocket, connectionId, requestJson);
                         isNeedDisconnect = resultRequest.IsNeedDisconnect;
                         string requestResultJson = resultRequest.FinishedMessage;
                         Log.Info("Answered: " + requestResultJson);
@@ -118,9 +118,9 @@ namespace PosServer.Implementation.Handlers
                     }
                 }
             }
-            catch (ConnectionAbortedException y)
+            catch (ConnectionAbortedException e)
             {
-                Log.Error(y.Message);
+                Log.Error(e.Message);
             }
             catch (RequestException e)
             {
@@ -150,10 +150,10 @@ namespace PosServer.Implementation.Handlers
         /// Парсинг и отправка данных полученных от внешнего оборудования в соответствующую функцию
         /// </summary>
         /// <param name="webSocket"></param>
-        /// <param name="сonnectionId"></param>
+        /// <param name="connectionId"></param>
         /// <param name="message"></param>
         /// <returns></returns>
-        private async Task<(bool isNeedDisconnect, string finishedMessage)> ReceiveResponseMessage(WebSocket webSocket, Guid сonnectionId,
+        private async Task<(bool isNeedDisconnect, string finishedMessage)> ProcessRequestMessage(WebSocket webSocket, Guid connectionId,
             string message)
         {
             var requestId = Guid.Empty;
@@ -197,9 +197,9 @@ namespace PosServer.Implementation.Handlers
                         throw new RequestException("Incorrect param \"sign\"");
                     }
 
-                    TerminalConnection connection = new(сonnectionId, webSocket);
-                    ExternalConnections.TryAdd(сonnectionId, connection);
-                    JsonRpcHandler.SetConnectionId(сonnectionId);
+                    TerminalConnection connection = new(connectionId, webSocket);
+                    ExternalConnections.TryAdd(connectionId, connection);
+                    JsonRpcHandler.SetConnectionId(connectionId);
                 }
                 else if (method.Equals("authorization"))
                 {
@@ -226,19 +226,19 @@ namespace PosServer.Implementation.Handlers
                         throw new RequestException("Incorrect param \"sign\"");
                     }
 
-                    TerminalConnection connection = new(сonnectionId, webSocket);
-                    ExternalConnections.TryAdd(сonnectionId, connection);
-                    JsonRpcHandler.SetConnectionId(сonnectionId);
+                    TerminalConnection connection = new(connectionId, webSocket);
+                    ExternalConnections.TryAdd(connectionId, connection);
+                    JsonRpcHandler.SetConnectionId(connectionId);
                 }
                 else
                 {
-                    if (!ExternalConnections.ContainsKey(сonnectionId))
+                    if (!ExternalConnections.ContainsKey(connectionId))
                     {
                         isNeedDisconnect = true;
                         throw new RequestException("Unauthorized or unknow connection.");
                     }
 
-                    JsonRpcHandler.SetConnectionId(сonnectionId);
+                    JsonRpcHandler.SetConnectionId(connectionId);
                 }
 
                 finishedMessage =
@@ -249,7 +249,7 @@ namespace PosServer.Implementation.Handlers
                 finishedMessage = JsonRpcHandler.CreateErrorResponse(requestId,
                     requestException.InnerException != null
                         ? requestException.InnerException.Message
-                        : requestException.Message, 500);
+                        : requestException.Message, (int)PosEnums.RpcErrorCode.InternalError);
             }
 
             return (isNeedDisconnect, finishedMessage);
@@ -279,10 +279,10 @@ namespace PosServer.Implementation.Handlers
         /// <summary>
         /// Ожидание ответа от внешнего оборудования в течение заданного количества секунд
         /// </summary>
-        /// <param name="guid"></param>
+        /// <param name="requestId"></param>
         /// <param name="awaitingCallBackSeconds"></param>
         /// <returns></returns>
-        public async Task<T?> GetCallBackDataAsync<T>(Guid guid, int awaitingCallBackSeconds = 20)
+        public async Task<T?> GetCallBackDataAsync<T>(Guid requestId, int awaitingCallBackSeconds = 20)
         {
             var startRequestTime = DateTime.Now;
             (object Data, DateTime Time)? callBackData = null;
@@ -291,10 +291,10 @@ namespace PosServer.Implementation.Handlers
             {
                 await Task.Delay(500);
 
-                if (CallBackDataList.TryGetValue(guid, out var callBack))
+                if (CallBackDataList.TryGetValue(requestId, out var callBack))
                 {
-                    Log.Info($"Callback {guid} received.");
-                    CallBackDataList.TryRemove(guid, out _);
+                    Log.Info($"Callback {requestId} received.");
+                    CallBackDataList.TryRemove(requestId, out _);
                     callBackData = callBack;
                     break;
                 }

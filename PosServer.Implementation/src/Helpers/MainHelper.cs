@@ -25,7 +25,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.WebSockets;
 using System.Threading.Tasks;
-using DocumentProduct = PosServer.Data.DTO.Dictionaries.Documents.DocumentProduct;
 using Document = PosServer.Data.DTO.Dictionaries.Documents.Document;
 using PrintStatus = PosServer.Data.DTO.Enums.PosEnums.PrintStatus;
 using ConnectionType = PosServer.Data.DTO.Enums.PosEnums.ConnectionType;
@@ -128,10 +127,10 @@ namespace PosServer.Implementation.Helpers
         {
             try
             {
-                // The cast to DocumentProduct is needed to read Id; a missing product is turned
-                // into error 7504 rather than printing a label with empty fields.
-                var product = _menuHelper.GetProductById(((DocumentProduct)documentProduct).Id) ?? throw
-                    new JsonRpcException((int)RpcErrorCode.ProductNotFoundOrNull, string.Format(UIResources.ProductNotFoundOrNullByNameAndId, documentProduct.Name, ((DocumentProduct)documentProduct).Id));
+                // A missing product is turned into error 7504 rather than printing a label with empty
+                // fields.
+                var product = _menuHelper.GetProductById(documentProduct.Id) ?? throw
+                    new JsonRpcException((int)RpcErrorCode.ProductNotFoundOrNull, string.Format(UIResources.ProductNotFoundOrNullByNameAndId, documentProduct.Name, documentProduct.Id));
                 var result = _printerService.SendCommand(printableLabel.ZplCode.ReplaceInterpolationInZplCommand(documentProduct, product, kitchenInfo));
                 if (!result)
                 {
@@ -182,17 +181,17 @@ namespace PosServer.Implementation.Helpers
             Dictionary<Guid, bool> result = new();
             // One failing socket must not stop delivery to the others, so each send has its own
             // try block.
-            foreach (var conntection in connections)
+            foreach (var connection in connections)
             {
                 try
                 {
-                    await conntection.Value.WebSocket.SendAsync(_jsonRpcHandler, notificationInfo, WebSocketEndPoints.NotificationMethod);
-                    result.Add(conntection.Key, true);
+                    await connection.Value.WebSocket.SendAsync(_jsonRpcHandler, notificationInfo, WebSocketEndPoints.NotificationMethod);
+                    result.Add(connection.Key, true);
                 }
                 catch (Exception ex)
                 {
-                    _log.Error($"Error send notification to connection \"{conntection.Key}\":\"{ex.InnerException?.Message ?? ex.Message}\".");
-                    result.Add(conntection.Key, false);
+                    _log.Error($"Error send notification to connection \"{connection.Key}\":\"{ex.InnerException?.Message ?? ex.Message}\".");
+                    result.Add(connection.Key, false);
                 }
             }
             // Success means at least one client received the notification; for example, 1 of 3

@@ -35,8 +35,8 @@ namespace PosServer.Implementation.Helpers
         /// <inheritdoc/>
         public HttpClient CreateHttpClient(string url, int timeoutPerSec)
         {
-            var lastSymbol = url.LastIndexOf('/');
-            url = url.EndsWith('/') ? url[..lastSymbol] : url;
+            var lastSlashIndex = url.LastIndexOf('/');
+            url = url.EndsWith('/') ? url[..lastSlashIndex] : url;
             // Only absolute URLs are accepted; a relative path throws here instead of failing on
             // the first request.
             if (!Uri.TryCreate(url, UriKind.Absolute, out var uri))

@@ -254,7 +254,7 @@ public class TerminalRpc : ITerminalRpcMethods
         else if (documentTypeId == -1)
         {
             throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(
-                400,
+                (int)RpcErrorCode.BadRequest,
                 $"Field \"{nameof(documentTypeId)}\" can be null only for update document.");
         }
 
@@ -266,7 +266,7 @@ public class TerminalRpc : ITerminalRpcMethods
         if (documentPurpose == Data.DTO.Enums.ServerEnums.DocumentPurpose.None)
         {
             throw new Get.Component.JsonRpc.Exceptions.JsonRpcException(
-                400,
+                (int)RpcErrorCode.BadRequest,
                 $"Field \"{nameof(documentPurpose)}\" can be null only for update document.");
         }
 

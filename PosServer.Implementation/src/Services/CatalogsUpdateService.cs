@@ -365,7 +365,7 @@ namespace PosServer.Implementation.Services
                 }
 
                 // Create products
-                List<Menu.PosMenu.Menu> posProducts = new List<Menu.PosMenu.Menu>();
+                List<Menu.PosMenu.Menu> menus = new List<Menu.PosMenu.Menu>();
                 // The previous menu is read before anything is written, so existing menus can be
                 // matched and keep their local ids.
                 EntityData<Menu.PosMenu.Menu> oldMenu = m_repositoryService.GetAllMenu(terminalEntity.Id);
@@ -373,23 +373,23 @@ namespace PosServer.Implementation.Services
                 {
                     // A menu is matched to the server's product list by ExternalId against the
                     // list Id.
-                    Menu.PosMenu.Menu? oldP = oldMenu?.Entities?.FirstOrDefault(menu => menu.ExternalId.Equals(productsList.Id));
-                    Menu.PosMenu.Menu posP = MenuConverter.ConvertToMenu(productsList, products, images, prices, stopListRepository.Entities);
-                    if (oldP == null)
-                        posProducts.Add(posP);
+                    Menu.PosMenu.Menu? storedMenu = oldMenu?.Entities?.FirstOrDefault(menu => menu.ExternalId.Equals(productsList.Id));
+                    Menu.PosMenu.Menu newMenu = MenuConverter.ConvertToMenu(productsList, products, images, prices, stopListRepository.Entities);
+                    if (storedMenu == null)
+                        menus.Add(newMenu);
                     else
                     {
                         // The local Id is carried over so that the add-or-update below replaces
                         // the existing record instead of adding a second one. New lists keep the
                         // Id the converter gave them.
-                        posP.Id = oldP.Id;
-                        posProducts.Add(posP);
+                        newMenu.Id = storedMenu.Id;
+                        menus.Add(newMenu);
                     }
                 }
 
                 // Menus stored locally whose list is no longer in the server response are not
                 // removed here. They are also passed to no converter.
-                m_repositoryService.AddOrUpdateMenu(terminalEntity.Id, posProducts);    // Add or update the menu in the repository
+                m_repositoryService.AddOrUpdateMenu(terminalEntity.Id, menus);    // Add or update the menu in the repository
 
                 // The menu is read back from the repository, so the result reflects what was
                 // actually stored.
